@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CancelBuildButton : MonoBehaviour
+{
+
+    public void CancelBuild()
+    {
+        FindObjectOfType<BuildingScript>().CancelBuild();
+    }
+}

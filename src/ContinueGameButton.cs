@@ -1,0 +1,11 @@
+using UnityEngine;
+public class ContinueGameButton : MonoBehaviour
+{
+    /// <summary>
+    /// Resumes the stored game.
+    /// </summary>
+    public void Continue()
+    {
+        FindObjectOfType<GameManager>().ContinueGame();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Adding this component forces a Rigidbody onto the same object.
+/// </summary>
+[RequireComponent(typeof(Rigidbody))]
+public class Controls : MonoBehaviour
+{
+    
+}

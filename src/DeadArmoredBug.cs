@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Dead armored bug behaviour.
+/// </summary>
+public class DeadArmoredBug : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class KillAllBugsButton : MonoBehaviour
+{
+    /// <summary>
+    /// Marks the sector cleared with full samples, then ends the fight. Zeroing neuronsCount first
+    /// lets HiveDestroyed treat the hive as the last target.
+    /// </summary>
+    public void KillAlllBugs()
+    {
+        BugsSpawner spawner = GameObject.Find("LevelGenerator").GetComponent<BugsSpawner>();
+        MissionResults results = FindObjectOfType<MissionResults>();
+        results.sectorCleared = true;
+        spawner.neuronsCount = 0;
+        results.samplesCollected = 1000;
+        if (spawner.hive != null)
+        {
+            spawner.HiveDestroyed();
+        }
+        else{
+            spawner.AllBugsEliminated();
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Currently an empty component with no click handling.
+/// </summary>
+public class StartMissionButton : MonoBehaviour
+{
+}
