@@ -269,11 +269,11 @@ public class SaveSystem : MonoBehaviour {
                 }
 
                 if (chunk.outpost == true) {
-                    var outpost = Instantiate(Resources.Load<GameObject>("OnChunkObjects/OutpostOnChunk"), chunk.transform);
-                    outpost.transform.localPosition = Vector3.zero;
+                    var outpostOnChunk = Instantiate(Resources.Load<GameObject>("OnChunkObjects/OutpostOnChunk"), chunk.transform);
+                    outpostOnChunk.transform.localPosition = Vector3.zero;
                     // The object is renamed so it can be looked up by its plain name rather than
                     // the "(Clone)" name that Instantiate gives it.
-                    outpost.name = "OutpostOnChunk";        
+                    outpostOnChunk.name = "OutpostOnChunk";        
                 }
 
                 // The key is rebuilt from the parsed x and y with z set to 0. Later lookups must
