@@ -241,7 +241,15 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dronegame");
+        private static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dronegame");
+
+        /// <summary>The save folder, made when first asked for, as the player makes it.</summary>
+        public static string persistentDataPath
+        {
+            get { Directory.CreateDirectory(dataPath); return dataPath; }
+            set { dataPath = value; }
+        }
+
         public static int targetFrameRate = -1;
         internal static bool quitRequested;
         public static bool isQuitting { get { return quitRequested; } }

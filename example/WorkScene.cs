@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public static void WorkScene(bool testBattle) { }
+}
