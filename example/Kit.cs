@@ -29,6 +29,8 @@ public static class Kit
     public static GameObject Canvas(string name = "Canvas")
     {
         GameObject canvas = new GameObject(name, typeof(RectTransform));
+        canvas.transform.position = new Vector3(640, 360, 0);
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(1280, 720);
         canvas.AddComponent<Canvas>();
         return canvas;
     }

@@ -161,9 +161,10 @@ public class Player
                 case Slider s: sb.Append(" value=").Append(s.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case Button b when !b.interactable: sb.Append(" disabled"); break;
                 case Animator a when a.Describe().Length > 0: sb.Append(" [").Append(a.Describe()).Append(']'); break;
-                case AudioSource a when a.isPlaying: sb.Append(" playing ").Append(a.clip != null ? a.clip.name : "").Append(" volume=").Append(a.volume.ToString("0.##", CultureInfo.InvariantCulture)); break;
+                case AudioSource a when a.isPlaying && a.clip != null: sb.Append(" playing ").Append(a.clip != null ? a.clip.name : "").Append(" volume=").Append(a.volume.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case TextMesh m: sb.Append(" text=\"").Append(m.text).Append('"'); break;
                 case Health h: sb.Append(" health=").Append(h.currentHealth); break;
+                case PlayerObjectHealth h: sb.Append(" health=").Append(h.currentHealth); break;
             }
         }
         sb.AppendLine();

@@ -153,7 +153,9 @@ public class BugsSwarm : MonoBehaviour
         else
         {
             refreshTargetTimer = refreshTargetPeriod;
-            targetPosition = FindObjectOfType<HiveOnMap>().FindClosestPlayerChunk(transform.position);
+            // A new map has no hive on it; the swarm then keeps its target.
+            HiveOnMap hive = FindObjectOfType<HiveOnMap>();
+            if (hive) targetPosition = hive.FindClosestPlayerChunk(transform.position);
         }
     }
 

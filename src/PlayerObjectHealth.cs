@@ -79,10 +79,9 @@ public class PlayerObjectHealth : MonoBehaviour {
     }
 
     /// <summary>
-    /// The upward Death call also reaches this component's own Death.
+    /// Reached by the upward Death call of CheckHealth, as the structure's own script is.
     /// </summary>
     void Death() {
-        SendMessageUpwards("Death");
         Invoke("Explode", 1);
     }
 

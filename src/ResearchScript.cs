@@ -31,10 +31,11 @@ public class ResearchScript : MonoBehaviour
 
 
     /// <summary>
-    /// Calling this twice throws, because Add rejects duplicate keys.
+    /// Starts every technology unresearched; the script persists, so the last game's are cleared.
     /// </summary>
     public void InitialiseTechnologies()
     {
+        tech.Clear();
         tech.Add("Minigun", new Technologie(false, 200));
         tech.Add("GranadeLauncher", new Technologie(false, 250));
     }

@@ -120,6 +120,7 @@ namespace UnityEngine
             Time.frameCount++;
             List<MonoBehaviour> scripts = new List<MonoBehaviour>();
             foreach (Component c in AllComponents()) if (c is MonoBehaviour mb) scripts.Add(mb);
+            scripts.Sort((a, b) => a.serial.CompareTo(b.serial));
             foreach (MonoBehaviour mb in scripts)
                 if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Messages.Call(mb, "Start", null); }
             foreach (MonoBehaviour mb in scripts)

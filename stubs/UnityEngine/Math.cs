@@ -297,7 +297,13 @@ namespace UnityEngine
     {
         private static System.Random generator = new System.Random();
 
-        public static void InitState(int seed) { generator = new System.Random(seed); }
+        /// <summary>Neighbouring seeds give unrelated sequences: the seed is mixed before use.</summary>
+        public static void InitState(int seed)
+        {
+            uint h = (uint)seed * 2654435761u;
+            h ^= h >> 16; h *= 2246822519u; h ^= h >> 13; h *= 3266489917u; h ^= h >> 16;
+            generator = new System.Random((int)(h & 0x7FFFFFFF));
+        }
         public static float value { get { return (float)generator.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }

@@ -134,6 +134,14 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        private static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+        /// <summary>The project's layer collision matrix: these two layers get no contacts.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
+            else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
+        }
 
         private static List<Collider2D> Colliders(int layerMask)
         {
@@ -205,7 +213,7 @@ namespace UnityEngine
                 {
                     Collider2D a = all[i], b = all[j];
                     Rigidbody2D ra = bodies[a], rb = bodies[b];
-                    if (ra == null && rb == null || ra == rb) continue;
+                    if (ra == null && rb == null || ra == rb || ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     if (a.Overlaps(b)) now.Add((a, b));
                 }
             List<(Collider2D, Collider2D)> began = new List<(Collider2D, Collider2D)>(), ended = new List<(Collider2D, Collider2D)>();
