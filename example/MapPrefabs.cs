@@ -47,13 +47,7 @@ public static partial class Prefabs
             Kit.Text("ShotsFired", screen.transform, 640, 300);
             return screen.gameObject;
         });
-        foreach (string name in new[] { "MapOverallTutorial", "Map2OverallTutorial", "Map3OverallTutorial" })
-            Engine.RegisterPrefab("Tutorials/" + name, () =>
-            {
-                GameObject tutorial = Kit.UI(name, null, 640, 360, 1280, 720);
-                Kit.Button<PassTutorial>("PassTutorialButton", tutorial.transform, 640, 120, b => b.Pass);
-                return tutorial;
-            });
+        foreach (string name in new[] { "MapOverallTutorial", "Map2OverallTutorial", "Map3OverallTutorial" }) Tutorial(name);
     }
 
     static GameObject MapRadar(string name)

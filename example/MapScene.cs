@@ -60,9 +60,9 @@ public static partial class Scenes
         equipList.equipButtons = new[]
         {
             MapEquipButton("CarabineEquip", equipList.transform, 400, 420, true, "carabine"),
-            MapEquipButton("MinigunEquip", equipList.transform, 400, 360, true, "minigun"),
+            MapEquipButton("MinigunEquip", equipList.transform, 400, 360, true, "Minigun"),
             MapEquipButton("ElectricShockerEquip", equipList.transform, 880, 420, false, "electricShocker"),
-            MapEquipButton("GranadeLauncherEquip", equipList.transform, 880, 360, false, "granadeLauncher"),
+            MapEquipButton("GranadeLauncherEquip", equipList.transform, 880, 360, false, "GranadeLauncher"),
         };
         Kit.Button<CloseDroneConfigureButton>("CloseDroneConfigureButton", configure, 640, 160, b => b.SaveEquipment)
             .GetComponent<Button>().onClick.AddListener(ui.HideDroneConfigure);

@@ -45,6 +45,39 @@ public static partial class Prefabs
             return weapon;
         });
 
+        Engine.RegisterPrefab("Weapons/Minigun", () =>
+        {
+            Weapon weapon = PrimaryWeapon("Minigun", 0.3f, 5, 8);
+            Minigun minigun = weapon.gameObject.Add<Minigun>();
+            minigun.weapon = weapon;
+            minigun.warmupSpeed = 2;
+            minigun.startCooldownTime = 0.3f;
+            minigun.maxCooldownTime = 0.05f;
+            return weapon.gameObject;
+        });
+        Engine.RegisterPrefab("MinigunShot", () => Shot("MinigunShot"));
+        Engine.RegisterPrefab("Weapons/GranadeLauncher", () =>
+        {
+            GameObject weapon = SecondaryWeapon("GranadeLauncher", true, 3, 2);
+            GranadeLauncher launcher = weapon.Add<GranadeLauncher>();
+            launcher.granadeSpeed = 8;
+            launcher.explosionDamage = 40;
+            launcher.explosionRadius = 2;
+            launcher.enemyLayer = 1 << Scenes.EnemyLayer;
+            launcher.aud = Kit.Audio(weapon);
+            return weapon;
+        });
+        Engine.RegisterPrefab("Weapons/Granade", () =>
+        {
+            GameObject granade = Kit.Obj("Granade");
+            granade.Add<Granade>().trail = granade.Add<ParticleSystem>();
+            return granade;
+        });
+        Engine.RegisterPrefab("Enemies/HiveNeuron", () => StaticEnemy("HiveNeuron", 150, 0.8f).Add<HiveNeuron>().gameObject);
+        Engine.RegisterPrefab("Enemies/Hive", () => StaticEnemy("Hive", 500, 2).Add<Hive>().gameObject);
+        Engine.RegisterPrefab("Enemies/DeadHiveNeuron", () => Kit.Obj("DeadHiveNeuron"));
+        Engine.RegisterPrefab("Enemies/DeadHive", () => Kit.Obj("DeadHive"));
+
         Engine.RegisterPrefab("Enemies/Bug", () =>
         {
             GameObject bug = Enemy("Bug", 20, 0.3f, out Animator anim, out AudioSource steps);
@@ -204,13 +237,13 @@ public static partial class Prefabs
     }
 
     /// <summary>A bug's body: tag Enemy on the enemy layer, collider, body, health, contact flags and a model.</summary>
-    private static GameObject Enemy(string name, float health, float radius, out Animator anim, out AudioSource steps)
+    private static GameObject Enemy(string name, float health, float radius, out Animator anim, out AudioSource steps, bool moving = true)
     {
         GameObject bug = Kit.Obj(name);
         bug.tag = "Enemy";
         bug.layer = Scenes.EnemyLayer;
         Kit.Circle(bug, radius);
-        bug.Add<Rigidbody2D>();
+        if (moving) bug.Add<Rigidbody2D>();
         bug.Add<BugsContactScript>();
         Health h = bug.Add<Health>();
         h.maxHealth = h.currentHealth = health;
@@ -221,6 +254,12 @@ public static partial class Prefabs
         steps = h.aud;
         anim = Kit.Obj("Model", bug.transform).Add<Animator>();
         return bug;
+    }
+
+    /// <summary>A hive or neuron: an enemy that stands, with the contact flags the bugs read from any enemy.</summary>
+    private static GameObject StaticEnemy(string name, float health, float radius)
+    {
+        return Enemy(name, health, radius, out Animator anim, out AudioSource sound, false);
     }
 
     private static GameObject AttackZone(GameObject bug, float radius)

@@ -195,7 +195,7 @@ public class MapTests
         Manager().scienceReserve = 200;
         s.Type("click CloseDroneConfigureButton", "click OpenResearchButton", "click MinigunResearch", "click CloseResearchButton",
             "click DroneConfigureButton", "click MinigunEquip", "click CloseDroneConfigureButton");
-        Assert.Contains("equippedWeapon=\"minigun\" equippedSecondaryWeapon=\"electricShocker\"", s.File("Save.xml"));
+        Assert.Contains("equippedWeapon=\"Minigun\" equippedSecondaryWeapon=\"electricShocker\"", s.File("Save.xml"));
         Assert.DoesNotContain("[configure]", s.Show("DroneConfigureScreen"));
     }
 

@@ -437,7 +437,7 @@ namespace UnityEngine
                 {
                     if (f.Name == "parentTransform" || f.Name == "children" || f.Name == "started" || f.IsInitOnly && !engineType) continue;
                     if (!engineType && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || !engineType && f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() != typeof(List<>)) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() != typeof(List<>)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }
