@@ -7,5 +7,6 @@ public static partial class Prefabs
     {
         RegisterWork();
         RegisterMap();
+        RegisterBuild();
     }
 }

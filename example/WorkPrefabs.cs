@@ -163,7 +163,6 @@ public static partial class Prefabs
         for (int i = 1; i <= 3; i++) Obstacle("Rock" + i, "Obstacle", 1);
         for (int i = 1; i <= 4; i++) Obstacle("SmallRock" + i, "Obstacle", 0.5f);
         for (int i = 1; i <= 5; i++) Obstacle("FlatRock" + i, "FlatRock", 0);
-        Obstacle("MetalsSource", "Resource", 0);
 
         foreach (string mark in new[] { "StaticEnemyMinimapMark", "MetalsSourceMinimapMark", "PlayerStructureMinimapMark" })
             Engine.RegisterPrefab(mark, () => Kit.Image(mark, null, 0, 0, 8, 8).gameObject);

@@ -528,6 +528,10 @@ public class GameManager : MonoBehaviour {
     private void MissionResult() {
         MissionResults mr = GetComponent<MissionResults>();
         GameProgress gp = GameObject.Find("GameProgress").GetComponent<GameProgress>();
+        gp.bugsKilled += mr.bugsKilled;
+        gp.armoredBugsKilled += mr.armoredBugsKilled;
+        gp.samplesCollected += mr.samplesCollected;
+        gp.shotsFired += mr.shotsFired;
         
         // Exactly one of fight, build or defend is handled, in this order of priority.
         if (mr.fight) {
@@ -620,13 +624,9 @@ public class GameManager : MonoBehaviour {
             }
         }
 
-        gp.bugsKilled += mr.bugsKilled;
-        gp.armoredBugsKilled += mr.armoredBugsKilled;
-        gp.samplesCollected += mr.samplesCollected;
-        gp.shotsFired += mr.shotsFired;
-
         // Runs after any ProductionChunk changes so that the income totals match them.
         RecalculateIncome();
+        mapUIManager.UpdateResourcesTab();
 
         // Only after a mission on the chunk at the origin is the third map tutorial shown.
         if (enteredChunkCoordinates == new Vector3(0, 0, 0)) {

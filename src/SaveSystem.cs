@@ -485,7 +485,7 @@ public class SaveSystem : MonoBehaviour {
         File.WriteAllText(path + "/ChunkX" + manager.enteredChunkCoordinates.x.ToString() + "Y" + manager.enteredChunkCoordinates.y.ToString() + ".xml", save.ToString());
 
         // When MissionResults.build is set, Save.xml is also patched with the new metal reserve
-        // and the two building tutorial flags, and everything else in it is left as it was. This
+        // and the building and energy tutorial flags, and everything else in it is left as it was. This
         // step reads Save.xml, so that file must already exist.
         if (gameObject.GetComponent<MissionResults>().build == true) {
             XElement save2 = XDocument.Parse(File.ReadAllText(path + "/Save.xml")).Element("save");
@@ -498,6 +498,7 @@ public class SaveSystem : MonoBehaviour {
             var tutorial = manager.gameObject.GetComponent<Tutorial>();
             save2.Element("tutorial").Attribute("building").SetValue(tutorial.building.ToString());
             save2.Element("tutorial").Attribute("building2").SetValue(tutorial.building2.ToString());
+            save2.Element("tutorial").Attribute("energy").SetValue(tutorial.energy.ToString());
             File.WriteAllText(path + "/Save.xml", save2.ToString());
         }
 
