@@ -20,8 +20,11 @@ public class LandingTests
         s.Type("press MovePad 200 200", "move 300 200", "wait 1", "release");
         Assert.True(GameObject.Find("Player").transform.position.x > ship.x + 2);
         s.Type("wait 1");
-        Assert.Equal(GameObject.Find("Player").transform.position.x * Journey.Find<Minimap>().minimapConstant,
-            ((RectTransform)GameObject.Find("PlayerMark").transform).anchoredPosition.x, 3);
+        float scale = Journey.Find<Minimap>().minimapConstant;
+        Assert.Equal(GameObject.Find("Player").transform.position.x * scale, ((RectTransform)GameObject.Find("PlayerMark").transform).anchoredPosition.x, 3);
+        Transform marks = GameObject.Find("MinimapMarks").transform;
+        foreach (GameObject bug in Journey.Find<BugsSpawner>().activeBugs)
+            Assert.Contains(marks.Cast<RectTransform>(), m => (m.anchoredPosition - (Vector2)(bug.transform.position * scale)).magnitude < 1.5f * 0.5f * scale + 0.5f); // refreshed twice a second
     }
 
     [Fact]
