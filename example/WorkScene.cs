@@ -112,6 +112,7 @@ public static partial class Scenes
         if (testBattle)
         {
             Kit.Obj("TestBattle").Add<TestBattle>();
+            TestBattleObjects();
         }
     }
 

@@ -927,18 +927,17 @@ public class BugsSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the nearest active bug of any kind. Throws if activeBugs is empty, even when
-    /// armoured or spiked bugs are active.
+    /// Returns the nearest active bug of any kind, or null while none is active.
     /// </summary>
     public Transform FindTargetForTurret(Vector3 turretPosition)
     {
         int n = 0;
-        int type = 1;
+        int type = 0;
         float distance;
 
-        distance = (turretPosition - activeBugs[0].transform.position).magnitude;
+        distance = Mathf.Infinity;
         float dist1 = 0f;
-        for (int i = 1; i < activeBugs.Count; i++)
+        for (int i = 0; i < activeBugs.Count; i++)
         {
             dist1 = (turretPosition - activeBugs[i].transform.position).magnitude;
             if (dist1 < distance)

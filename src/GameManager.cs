@@ -596,13 +596,14 @@ public class GameManager : MonoBehaviour {
                 mapManager.chunksScripts[enteredChunkCoordinates].bugsThreatLevel = 0;
                 Destroy(mapManager.chunksScripts[enteredChunkCoordinates].bugsThreatImage);
 
-                Destroy(mapManager.chunksScripts[enteredChunkCoordinates].bugsSwarm.gameObject);
+                DestroyImmediate(mapManager.chunksScripts[enteredChunkCoordinates].bugsSwarm.gameObject);
                 mapManager.chunksScripts[enteredChunkCoordinates].bugsSwarm = null;
             } else if (mr.shipDestroyed) {
                 mapUIManager.ShowGameFinished(MapUIManager.GameEnding.ColonisationFailed);
             } else if (mr.outpostDestroyed) {
-                // On a lost outpost the swarm picks a new target, and the player's saved
-                // structures on the chunk are wiped.
+                // On a lost outpost the swarm ends its attack and picks a new target, and the
+                // player's saved structures on the chunk are wiped.
+                mapManager.chunksScripts[enteredChunkCoordinates].bugsSwarm.attackChunk = false;
                 mapManager.chunksScripts[enteredChunkCoordinates].bugsSwarm.CalculateNextWaypoint();
                 mapManager.chunksScripts[enteredChunkCoordinates].outpost = false;
 
@@ -619,7 +620,7 @@ public class GameManager : MonoBehaviour {
                     pc.metalsProduction = mr.chunkMetalsIncome;
                     pc.scienceProduction = mr.chunkScienceIncome;
                 } else {
-                    Destroy(pc);
+                    DestroyImmediate(pc);
                 }
             }
         }

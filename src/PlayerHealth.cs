@@ -40,8 +40,8 @@ public class PlayerHealth : MonoBehaviour {
 
         if (currentHealth <= 0 && !sended) {
             sended = true;
-            Dead();
             gameObject.SendMessage("Death", SendMessageOptions.DontRequireReceiver);
+            Dead();
         }
     }
 
@@ -94,14 +94,15 @@ public class PlayerHealth : MonoBehaviour {
     }
 
     /// <summary>
-    /// Revives at the outpost's position with full health.
+    /// Revives with full health, at the outpost's position if there is one.
     /// </summary>
     public void Reset() {
         sended = false;
 
         currentHealth = maxHealth;
 
-        transform.position = FindObjectOfType<Outpost>().transform.position;
+        Outpost outpost = FindObjectOfType<Outpost>();
+        if (outpost) transform.position = outpost.transform.position;
 
         gameObject.SendMessage("Revive", SendMessageOptions.DontRequireReceiver);
 

@@ -104,7 +104,7 @@ public class PlayerObjectHealth : MonoBehaviour {
     void ReplaceDestroyed() {
         Instantiate(Resources.Load<GameObject>("PlayerStructures/" + gameObject.name),
             transform.position,
-            Quaternion.identity);
+            Quaternion.identity).name = gameObject.name;
         Destroy(gameObject, 1.5f);
     }
 

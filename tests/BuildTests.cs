@@ -12,19 +12,7 @@ public class BuildTests
     /// <summary>The map after a won landing, its tutorials passed; chunk (0, 0) cleared, with two metals sources.</summary>
     static Session Map()
     {
-        Session s = new Session().Start();
-        Engine.Frame();
-        GameManager manager = Manager();
-        manager.newGame = true;
-        manager.equipmentScript.equippedWeapon = "carabine";
-        manager.equipmentScript.equippedSecondaryWeapon = "electricShocker";
-        MissionResults results = manager.gameObject.AddComponent<MissionResults>();
-        results.defend = true;
-        results.chunkMetalsIncome = 5;
-        results.sucsesfullyDefended = true;
-        File.WriteAllText(Path.Combine(s.SaveFolder, "ChunkX1000Y1000.xml"), "<chunkSave><obstacles /><playerStructures /><metalsSources /><flatRocks /></chunkSave>");
-        SceneManager.LoadScene("MapScene");
-        s.Type("wait 2", "click PassTutorialButton", "wait 0.5", "click PassTutorialButton", "wait 0.5");
+        Session s = Journey.Map();
         Chunk cleared = Object.FindObjectOfType<MapManager>().chunksScripts[Vector3.zero];
         cleared.bugsThreatLevel = 0; // as a won fight leaves it
         cleared.metalsAmount = 2;

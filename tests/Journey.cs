@@ -1,7 +1,9 @@
 // The player's way through the game, shared by the mission tests: a new game up to the landed
 // ship, and a mission entered from the map.
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public static class Journey
@@ -37,6 +39,33 @@ public static class Journey
         Session s = Landed(difficulty);
         s.Type("click KillAllBugsButton", "wait 2", "click GoToMapButton", "wait 3", "click PassTutorialButton", "wait 0.5", "click PassTutorialButton");
         Assert.Equal("MapScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        return s;
+    }
+
+    /// <summary>What a won landing leaves behind (GameManager.NewGame, the landing chunk saved with
+    /// those structures), then the map, its two tutorials passed: quicker than playing the landing.</summary>
+    public static void Land(Session s, string landingStructures = "")
+    {
+        GameManager manager = Find<GameManager>();
+        manager.newGame = true;
+        manager.equipmentScript.equippedWeapon = "carabine";
+        manager.equipmentScript.equippedSecondaryWeapon = "electricShocker";
+        MissionResults results = manager.gameObject.AddComponent<MissionResults>();
+        results.defend = true;
+        results.chunkMetalsIncome = 5;
+        results.sucsesfullyDefended = true;
+        File.WriteAllText(Path.Combine(s.SaveFolder, "ChunkX1000Y1000.xml"),
+            "<chunkSave><obstacles /><playerStructures>" + landingStructures + "</playerStructures><metalsSources /><flatRocks /></chunkSave>");
+        SceneManager.LoadScene("MapScene");
+        s.Type("wait 2", "click PassTutorialButton", "wait 0.5", "click PassTutorialButton", "wait 0.5");
+    }
+
+    /// <summary>The main menu, then the map as a won landing leaves it.</summary>
+    public static Session Map(string landingStructures = "")
+    {
+        Session s = new Session().Start();
+        Engine.Frame();
+        Land(s, landingStructures);
         return s;
     }
 

@@ -8,31 +8,6 @@ using Xunit;
 
 public class MapTests
 {
-    /// <summary>The main menu, then the map as a won landing leaves it, its two tutorials passed.</summary>
-    static Session Map()
-    {
-        Session s = new Session().Start();
-        Engine.Frame();
-        Land(s);
-        return s;
-    }
-
-    /// <summary>What the landing mission leaves behind (GameManager.NewGame, SaveChunk), then the map.</summary>
-    static void Land(Session s)
-    {
-        GameManager manager = Manager();
-        manager.newGame = true;
-        manager.equipmentScript.equippedWeapon = "carabine";
-        manager.equipmentScript.equippedSecondaryWeapon = "electricShocker";
-        MissionResults results = manager.gameObject.AddComponent<MissionResults>();
-        results.defend = true;
-        results.chunkMetalsIncome = 5;
-        results.sucsesfullyDefended = true;
-        File.WriteAllText(Path.Combine(s.SaveFolder, "ChunkX1000Y1000.xml"), "<chunkSave><obstacles /><playerStructures /><metalsSources /><flatRocks /></chunkSave>");
-        SceneManager.LoadScene("MapScene");
-        s.Type("wait 2", "click PassTutorialButton", "wait 0.5", "click PassTutorialButton", "wait 0.5");
-    }
-
     static GameManager Manager() { return GameObject.Find("GameManager").GetComponent<GameManager>(); }
 
     static string Element(string xml, string name) { return Regex.Match(xml, "<" + name + "[ >][\\s\\S]*?(</" + name + ">|/>)").Value; }
@@ -40,7 +15,7 @@ public class MapTests
     [Fact]
     public void WonLandingGeneratesTheMapWith280MetalsOnDayOneAndSavesIt()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         string map = s.Show("MapManager");
         Assert.Equal(4, Regex.Matches(map, "SandChunk").Count);
         Assert.Contains("ShipOnChunk (0, -1)", map);
@@ -64,7 +39,7 @@ public class MapTests
     [Fact]
     public void ContinueRebuildsTheMapFromTheSave()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         s.Type("click SkipDayButton", "click PauseButton", "click ReturnToMenuButton", "wait 2.1");
         Assert.Contains("MainMenu (640, 360) [menuWithSave]", s.Show("MainMenu"));
 
@@ -79,7 +54,7 @@ public class MapTests
     [Fact]
     public void AFreshSaveLoadsBackTheSameChunksAndResources()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         Manager().samplesReserve = 12;
         s.Type("click PauseButton", "click ReturnToMenuButton", "wait 2.1");
         string saved = s.File("Save.xml");
@@ -95,7 +70,7 @@ public class MapTests
     [Fact]
     public void TappingAChunkShowsItsPanelAndTappingOffTheMapHidesThem()
     {
-        using Session s = Map(); // the camera is on the ship, 90 pixels a chunk
+        using Session s = Journey.Map(); // the camera is on the ship, 90 pixels a chunk
         s.Type("click MapControlPanel 640 450");
         Assert.Contains("[enterarea]", s.Show("MapScreen"));
         Assert.Contains("SelectedChunkImage (0, 0)", s.Show("SelectedChunkImage"));
@@ -116,7 +91,7 @@ public class MapTests
     [Fact]
     public void ADayAddsTheIncomeAndMovesTheSwarm()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         s.Type("click SkipDayButton");
         Assert.Contains("text=\"Day 2\"", s.Show("DayText"));
         Assert.Contains("text=\"285\"", s.Show("MetalsText"));
@@ -128,7 +103,7 @@ public class MapTests
     [Fact]
     public void ADayTurnsSamplesIntoScienceUpToTheResearchRate()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         GameManager manager = Manager();
         manager.samplesReserve = 40;
         manager.scienceResearch = 30;
@@ -143,7 +118,7 @@ public class MapTests
     [Fact]
     public void NoDayPassesWhileAChunkIsUnderAttack()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         s.Type("click SkipDayButton", "click SkipDayButton", "click SkipDayButton"); // the swarm reaches (0, 0)
         Assert.Contains("AttackOnPlayerChunk (0, 0)", s.Show("AttackOnPlayerChunk"));
         Assert.Contains("text=\"Day 4\"", s.Show("DayText"));
@@ -160,7 +135,7 @@ public class MapTests
     [Fact]
     public void ResearchWithEnoughSciencePaysAndHidesTheTechnology()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         Manager().scienceReserve = 260;
         s.Type("click OpenResearchButton", "click MinigunResearch");
         string screen = s.Show("ResearchScreen");
@@ -176,7 +151,7 @@ public class MapTests
     [Fact]
     public void ResearchBelowItsCostDoesNothing()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         Manager().scienceReserve = 199;
         s.Type("click OpenResearchButton", "click MinigunResearch");
         Assert.Contains("MinigunResearch", s.Show("ResearchList"));
@@ -187,7 +162,7 @@ public class MapTests
     [Fact]
     public void EquippingAResearchedWeaponIsSaved()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         s.Type("click DroneConfigureButton");
         Assert.DoesNotContain("MinigunEquip", s.Show("EquipmentList"));
         Assert.Contains("WeaponName (400, 540) text=\"carabine\"", s.Show("DroneConfigureScreen"));
@@ -202,7 +177,7 @@ public class MapTests
     [Fact]
     public void PauseSetsTheMusicVolumeAndReturnsToTheMenuSaved()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         Manager().metalsReserve = 333;
         s.Type("click PauseButton");
         Assert.Contains("PausePanel (640, 360) [pause]", s.Show("PausePanel"));
@@ -220,11 +195,11 @@ public class MapTests
     [Fact]
     public void ASecondNewGameInOneRunGetsAFreshMap()
     {
-        using Session s = Map();
+        using Session s = Journey.Map();
         Manager().scienceReserve = 200;
         s.Type("click OpenResearchButton", "click MinigunResearch", "click CloseResearchButton",
             "click PauseButton", "click ReturnToMenuButton", "wait 2.1");
-        Land(s);
+        Journey.Land(s);
         Assert.Equal(4, Regex.Matches(s.Show("MapManager"), "SandChunk").Count);
         Assert.Contains("text=\"280\"", s.Show("MetalsText"));
         Assert.Contains("MinigunResearch", s.Show("ResearchList")); // research starts over

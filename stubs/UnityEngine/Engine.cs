@@ -158,7 +158,7 @@ namespace UnityEngine
             objects.RemoveAll(go => go.destroyed);
         }
 
-        private static void DestroyNow(Object obj)
+        internal static void DestroyNow(Object obj)
         {
             if (!obj) return;
             if (obj is GameObject go)
