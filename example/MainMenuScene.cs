@@ -4,13 +4,21 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    public static void MainMenu()
+    /// <summary>The "GameManager" object, its save system added first so that its Start sets the path first.</summary>
+    static GameManager ManagerObject()
     {
         GameObject managerObject = new GameObject("GameManager");
         SaveSystem saveSystem = managerObject.Add<SaveSystem>();
         GameManager manager = managerObject.Add<GameManager>();
         saveSystem.manager = manager;
         manager.saveSystem = saveSystem;
+        return manager;
+    }
+
+    public static void MainMenu()
+    {
+        GameManager manager = ManagerObject();
+        GameObject managerObject = manager.gameObject;
         managerObject.Add<Tutorial>();
         managerObject.Add<ResearchScript>().manager = manager;
         manager.equipmentScript = managerObject.Add<EquipmentScript>();

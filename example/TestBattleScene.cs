@@ -7,11 +7,7 @@ public static partial class Scenes
 {
     static void TestBattleObjects()
     {
-        GameObject managerObject = new GameObject("GameManager");
-        SaveSystem saveSystem = managerObject.Add<SaveSystem>();
-        GameManager manager = managerObject.Add<GameManager>();
-        saveSystem.manager = manager;
-        manager.saveSystem = saveSystem;
+        GameObject managerObject = ManagerObject().gameObject;
         managerObject.Add<Settings>();
         managerObject.Add<MissionResults>().defend = true;
 
