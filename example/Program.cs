@@ -9,7 +9,7 @@ public static class Program
     {
         Player player = Player.Start(args.Length > 0 ? args[0] : "MainMenu", Console.Out);
         string line;
-        while (!Application.isQuitting && (line = Console.ReadLine()) != null) player.Execute(line);
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) player.Execute(line);
         return 0;
     }
 }

@@ -70,9 +70,9 @@ public class MainMenuTests
         Console.SetOut(printed);
         try { s.Type("click StoreButton"); } finally { Console.SetOut(console); }
         Assert.StartsWith("OpenURL https://play.google.com/store/apps/details?id=", printed.ToString());
-        Assert.False(Application.isQuitting);
+        Assert.False(Engine.QuitRequested);
         s.Type("click ExitGameButton");
-        Assert.True(Application.isQuitting);
+        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]

@@ -26,6 +26,9 @@ namespace UnityEngine
             public Action action;
         }
 
+        /// <summary>Set by Application.Quit: the player ends.</summary>
+        public static bool QuitRequested { get; internal set; }
+
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
         public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; }
 
@@ -54,7 +57,7 @@ namespace UnityEngine
             pendingScene = null; activeScene = "";
             Time.timeScale = 1f; Time.time = 0f; Time.deltaTime = FrameTime; Time.frameCount = 0;
             Input.touches.Clear();
-            Application.quitRequested = false;
+            QuitRequested = false;
             Physics2D.contacts.Clear();
         }
 
@@ -202,7 +205,7 @@ namespace UnityEngine
         public static void Run(float seconds)
         {
             int frames = Mathf.RoundToInt(seconds / FrameTime);
-            for (int i = 0; i < frames && !Application.quitRequested; i++) Frame();
+            for (int i = 0; i < frames && !QuitRequested; i++) Frame();
         }
 
         public static void SetTouch(Vector2 position, Vector2 delta)
@@ -252,10 +255,8 @@ namespace UnityEngine
         }
 
         public static int targetFrameRate = -1;
-        internal static bool quitRequested;
-        public static bool isQuitting { get { return quitRequested; } }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
-        public static void Quit() { quitRequested = true; }
+        public static void Quit() { Engine.QuitRequested = true; }
     }
 
     public static class Debug

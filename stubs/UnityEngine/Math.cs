@@ -304,8 +304,9 @@ namespace UnityEngine
             h ^= h >> 16; h *= 2246822519u; h ^= h >> 13; h *= 3266489917u; h ^= h >> 16;
             generator = new System.Random((int)(h & 0x7FFFFFFF));
         }
-        public static float value { get { return (float)generator.NextDouble(); } }
-        public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
+        /// <summary>0 to 1, both included.</summary>
+        public static float value { get { return generator.Next(0, 16777217) / 16777216f; } }
+        public static float Range(float min, float max) { return min + value * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 
         public static Vector2 insideUnitCircle
