@@ -21,7 +21,6 @@ public static partial class Scenes
         music.changingSpeed = 2;
 
         Transform canvas = Kit.Canvas().transform;
-        canvas.position = new Vector3(640, 360, 0); // a screen-space canvas: its centre is the screen's
         MapControlPanel control = Kit.UI("MapControlPanel", canvas, 640, 360, 1280, 720).Add<MapControlPanel>();
         control.cameraPoint = cameraPoint;
         control.mapManager = map;
