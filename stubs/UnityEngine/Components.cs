@@ -25,15 +25,11 @@ namespace UnityEngine
             if (value) Fire(name);
         }
 
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out bool v) && v; }
-
         public void SetTrigger(string name)
         {
             triggers.Add(name);
             Fire(name);
         }
-
-        public void ResetTrigger(string name) { triggers.Remove(name); }
 
         private void Fire(string name)
         {

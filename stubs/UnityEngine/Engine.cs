@@ -55,7 +55,7 @@ namespace UnityEngine
             foreach (GameObject go in objects) MarkDestroyed(go);
             objects.Clear(); prefabs.Clear(); destroys.Clear(); invokes.Clear();
             pendingScene = null; activeScene = "";
-            Time.timeScale = 1f; Time.time = 0f; Time.deltaTime = FrameTime; Time.frameCount = 0;
+            Time.timeScale = 1f; Time.time = 0f; Time.deltaTime = FrameTime;
             Input.touches.Clear();
             QuitRequested = false;
             Physics2D.contacts.Clear();
@@ -65,8 +65,6 @@ namespace UnityEngine
         public static void LoadFirstScene(string name) { pendingScene = name; LoadPending(); }
 
         internal static void Register(GameObject go) { if (!go.isAsset) objects.Add(go); }
-
-        internal static int RootIndex(Transform t) { return RootObjects().IndexOf(t.gameObject); }
 
         public static List<GameObject> RootObjects()
         {
@@ -110,17 +108,11 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.target == (object)target && i.action == null && (method == null || i.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Exists(i => i.target == (object)target && i.action == null && (method == null || i.method == method));
-        }
-
         /// <summary>One frame of the player loop.</summary>
         public static void Frame()
         {
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             List<MonoBehaviour> scripts = new List<MonoBehaviour>();
             foreach (Component c in AllComponents()) if (c is MonoBehaviour mb) scripts.Add(mb);
             scripts.Sort((a, b) => a.serial.CompareTo(b.serial));
@@ -211,7 +203,7 @@ namespace UnityEngine
         public static void SetTouch(Vector2 position, Vector2 delta)
         {
             Input.touches.Clear();
-            Input.touches.Add(new Touch { fingerId = 0, position = position, deltaPosition = delta });
+            Input.touches.Add(new Touch { position = position, deltaPosition = delta });
         }
 
         public static void ClearTouches() { Input.touches.Clear(); }
@@ -222,12 +214,10 @@ namespace UnityEngine
         public static float deltaTime = Engine.FrameTime;
         public static float time;
         public static float timeScale = 1f;
-        public static int frameCount;
     }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
     }
@@ -262,7 +252,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void LogException(Exception e) { Console.Error.WriteLine(e); }
     }

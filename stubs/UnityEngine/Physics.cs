@@ -60,7 +60,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal Vector2 Half { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
 
         internal override bool Overlaps(Vector2 point, float r)
@@ -100,18 +100,15 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float angularVelocity;
-        public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.deltaTime / mass;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
         }
 
         public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
         {
-            angularVelocity += (mode == ForceMode2D.Impulse ? torque : torque * Time.deltaTime) / mass * Mathf.Rad2Deg;
+            angularVelocity += (mode == ForceMode2D.Impulse ? torque : torque * Time.deltaTime) * Mathf.Rad2Deg;
         }
     }
 
@@ -124,9 +121,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
@@ -184,7 +178,7 @@ namespace UnityEngine
             foreach (Collider2D c in Colliders(layerMask))
             {
                 float t = c.RayEntry(origin, dir, distance);
-                if (t >= 0 && t < bestT) { bestT = t; best = new RaycastHit2D { collider = c, distance = t, point = origin + dir * t }; }
+                if (t >= 0 && t < bestT) { bestT = t; best = new RaycastHit2D { collider = c }; }
             }
             return best;
         }
@@ -199,8 +193,6 @@ namespace UnityEngine
         {
             foreach (Rigidbody2D body in Engine.FindAll<Rigidbody2D>())
             {
-                body.velocity *= 1f / (1f + body.drag * dt);
-                body.angularVelocity *= 1f / (1f + body.angularDrag * dt);
                 if (body.velocity != Vector2.zero) body.transform.position += (Vector3)(body.velocity * dt);
                 if (body.angularVelocity != 0f) body.transform.rotation *= Quaternion.Euler(0, 0, body.angularVelocity * dt);
             }
