@@ -21,10 +21,12 @@ public class BuildTests
 
     static GameManager Manager() { return GameObject.Find("GameManager").GetComponent<GameManager>(); }
 
-    /// <summary>Taps the chunk at that screen height (360 the landing zone, 450 the cleared one) and builds in it.</summary>
-    static void Enter(Session s, int y)
+    static readonly Vector3 LandingZone = new Vector3(0, -1, 0);
+
+    /// <summary>Taps the chunk (the landing zone, or the cleared one at the origin) and builds in it.</summary>
+    static void Enter(Session s, Vector3 chunk)
     {
-        s.Type("click MapControlPanel 640 " + y, "wait 1", "click BuildOnChunkButton", "wait 1.5");
+        Journey.Enter(s, chunk, "BuildOnChunkButton");
         Assert.StartsWith("scene WorkScene", s.Show());
         s.Type("wait 2", "click PassTutorialButton");
     }
@@ -46,7 +48,7 @@ public class BuildTests
     /// <summary>The outpost the cleared chunk asks for first, then a mining site on a metals source.</summary>
     static Vector2 OutpostAndMine(Session s)
     {
-        Enter(s, 450);
+        Enter(s, Vector3.zero);
         Assert.Contains("BuildScreen (640, 360) [buildoptions]", s.Show("BuildScreen"));
         Assert.Contains("OutpostBlueprint(Clone) (0, 0)", s.Show());
         s.Type("click BuildButton", "wait 1.5");
@@ -96,7 +98,7 @@ public class BuildTests
         Assert.Contains("<playerStructure x=\"0\" y=\"0\" name=\"Outpost\" />", s.File("ChunkX0Y0.xml"));
 
         s.Type("wait 2", "click PassTutorialButton"); // the map's third tutorial, after a mission at (0, 0)
-        Enter(s, 450);
+        Enter(s, Vector3.zero);
         string scene = s.Show();
         Assert.Contains("BuildScreen (640, 360) [categories]", scene); // no second outpost asked for
         Assert.DoesNotContain("Blueprint(Clone)", scene);
@@ -112,7 +114,7 @@ public class BuildTests
     {
         using Session s = Map();
         Manager().metalsReserve = 40;
-        Enter(s, 360); // the landing zone: visited, so entered for free
+        Enter(s, LandingZone); // the landing zone: visited, so entered for free
         s.Type("click EnergyCategoryButton", "click SolarStationButton");
         Assert.Contains("notEnoughMetals!", s.Show("BuildScreen"));
         Assert.DoesNotContain("SolarStationBlueprint", s.Show());
@@ -123,7 +125,7 @@ public class BuildTests
     public void PowerBeyondProductionIsRefusedUntilASolarStationStands()
     {
         using Session s = Map();
-        Enter(s, 360);
+        Enter(s, LandingZone);
         s.Type("click ProductionCategoryButton", "click MiningSiteButton");
         Assert.Contains("notEnoughPower!", s.Show("BuildScreen"));
         Assert.DoesNotContain("MiningSiteBlueprint", s.Show());
