@@ -14,8 +14,9 @@ public class InitializePlayerScript : MonoBehaviour
     void Start()
     {
         // GameObject.Find sees only active objects, so this must run before LandShipScript
-        // deactivates Player.
-        droneControl = GameObject.Find("Player").GetComponent<DroneControl>();
+        // deactivates Player; in a building mission GameManager has hidden the drone already and
+        // there is no drone to wire.
+        droneControl = GameObject.Find("Player")?.GetComponent<DroneControl>();
         movePad = GameObject.Find("MovePad").GetComponent<MovePad>();
         aimJoystick = GameObject.Find("AimJoystick").GetComponent<AimJoystick>();
         movePad.droneControl = droneControl;

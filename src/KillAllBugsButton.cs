@@ -12,7 +12,7 @@ public class KillAllBugsButton : MonoBehaviour
         MissionResults results = FindObjectOfType<MissionResults>();
         results.sectorCleared = true;
         spawner.neuronsCount = 0;
-        results.samplesCollected = 1000;
+        spawner.samplesCollected = 1000;
         if (spawner.hive != null)
         {
             spawner.HiveDestroyed();

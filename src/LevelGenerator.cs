@@ -69,6 +69,7 @@ public class LevelGenerator : MonoBehaviour
 
         for (int i = 0; i < amountOfAreas; i++)
         {
+            triesToPlaceRock = 0;
             PickPointForArea();
         }
 

@@ -175,6 +175,7 @@ public class MapManager : MonoBehaviour
                 selectedChunk = null;
                 uimanager.HideEnterArea();
                 uimanager.HideBuildInArea();
+                uimanager.HideDefendArea();
                 CancelInvoke();
             }
         }

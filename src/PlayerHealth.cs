@@ -100,6 +100,7 @@ public class PlayerHealth : MonoBehaviour {
         sended = false;
 
         currentHealth = maxHealth;
+        healthImage.fillAmount = 1;
 
         Outpost outpost = FindObjectOfType<Outpost>();
         if (outpost) transform.position = outpost.transform.position;

@@ -28,6 +28,7 @@ public class BuildTests
     {
         Journey.Enter(s, chunk, "BuildOnChunkButton");
         Assert.StartsWith("scene WorkScene", s.Show());
+        Assert.Null(Journey.Find<InitializePlayerScript>()); // its Start ran through, though the drone is hidden
         s.Type("wait 2", "click PassTutorialButton");
     }
 

@@ -149,6 +149,7 @@ public class DefendTests
         player.SendMessage("TakeDamage", 1000f);
         Assert.Equal(Vector3.zero, player.transform.position);
         Assert.Equal(100f, player.GetComponent<PlayerHealth>().currentHealth);
+        Assert.DoesNotContain("fill=", s.Show("HealthBar"));
         s.Type("press MovePad 200 200", "move 200 300", "wait 1", "release");
         Assert.True(player.transform.position.y > 1);
         Journey.AimAt(s, player.transform.position + Vector3.up, 1);

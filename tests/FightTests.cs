@@ -66,7 +66,7 @@ public class FightTests
         using Session s = Fight(metals: 2);
         Transform level = GameObject.Find("LevelGenerator").transform;
         Transform[] areas = level.Cast<Transform>().Where(t => t.name == "rockArea").ToArray();
-        Assert.InRange(areas.Length, 0, 7); // at most rocksAmount areas: one that finds no room is skipped
+        Assert.InRange(areas.Length, 1, 7); // at most rocksAmount areas: one that finds no room in 5 tries is skipped
         foreach (Transform area in areas)
             foreach (Transform rock in area)
                 Assert.True((rock.position - area.position).magnitude <= 12 + 1); // average 7 + 5, rounded to whole units
@@ -85,11 +85,12 @@ public class FightTests
         spawner.activeBugs[0].transform.position = drone + Vector3.right;
         Health[] bugs = spawner.activeBugs.Select(b => b.GetComponent<Health>()).ToArray();
         float[] before = bugs.Select(h => h.currentHealth).ToArray();
+        Vector3[] at = bugs.Select(h => h.transform.position).ToArray(); // the shock strikes before the click's frame moves them
         s.Type("click SecondaryWeaponButton");
         for (int i = 0; i < bugs.Length; i++)
         {
             float reach = 3 + bugs[i].GetComponent<CircleCollider2D>().radius;
-            bool inside = (bugs[i].transform.position - drone).magnitude <= reach;
+            bool inside = (at[i] - drone).magnitude <= reach;
             Assert.Equal(inside, bugs[i].currentHealth < before[i]);
         }
         Assert.Contains("text=\"2\"", s.Show("SecondaryAmmoCountText"));
@@ -105,17 +106,22 @@ public class FightTests
         spawner.activeBugs[0].transform.position = target;
         Health[] bugs = spawner.activeBugs.Select(b => b.GetComponent<Health>()).ToArray();
         float[] before = bugs.Select(h => h.currentHealth).ToArray();
-        Time.timeScale = 0; // holds the bugs where they stand while the grenade flies
         s.Type("click SecondaryWeaponButton", "click SecondaryWeaponPointerPanel " + (640 + 72 * 3) + " 360");
-        Time.timeScale = 1;
-        Vector3[] at = bugs.Select(h => h.transform.position).ToArray();
-        s.Type("wait 1");
+        Granade granade = Journey.Find<Granade>();
+        Vector3[] at = null;
+        while (granade.active) // the bugs go on moving while it flies: where they stand a frame before it bursts
+        {
+            at = bugs.Select(h => h.transform.position).ToArray();
+            s.Type("wait 0.02");
+        }
+        Vector3 blast = GameObject.Find("SmallExplosion(Clone)").transform.position;
+        Assert.True((blast - target).magnitude < 0.5f);
+        Assert.True(bugs[0].currentHealth < before[0]);
         for (int i = 0; i < bugs.Length; i++)
         {
-            bool inside = (at[i] - target).magnitude <= 2 + bugs[i].GetComponent<CircleCollider2D>().radius - 0.3f;
-            bool outside = (at[i] - target).magnitude > 2 + bugs[i].GetComponent<CircleCollider2D>().radius + 0.3f;
-            if (inside) Assert.True(bugs[i].currentHealth < before[i]);
-            if (outside) Assert.Equal(before[i], bugs[i].currentHealth);
+            float distance = (at[i] - blast).magnitude;
+            if (distance < 2 - 0.1f) Assert.True(bugs[i].currentHealth < before[i]);
+            if (distance > 2 + bugs[i].GetComponent<CircleCollider2D>().radius + 0.1f) Assert.Equal(before[i], bugs[i].currentHealth);
         }
     }
 

@@ -79,6 +79,7 @@ public class LandingTests
         s.Type("click GoToMapButton", "wait 3");
         Assert.Equal("MapScene", SceneManager.GetActiveScene().name);
         Assert.Contains("<resources metalsReserve=\"280\" metalsIncome=\"5\"", s.File("Save.xml"));
+        Assert.Contains("text=\"1000\"", s.Show("SamplesText")); // the button's samples
     }
 
     [Fact]

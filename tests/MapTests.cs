@@ -130,6 +130,8 @@ public class MapTests
 
         s.Type("click MapControlPanel 640 360");
         Assert.Contains("[defendarea]", s.Show("MapScreen"));
+        s.Type("click MapControlPanel 100 360");
+        Assert.DoesNotContain("defendarea", s.Show("MapScreen"));
     }
 
     [Fact]
