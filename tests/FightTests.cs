@@ -109,11 +109,12 @@ public class FightTests
         s.Type("click SecondaryWeaponButton", "click SecondaryWeaponPointerPanel " + (640 + 72 * 3) + " 360");
         Granade granade = Journey.Find<Granade>();
         Vector3[] at = null;
-        while (granade.active) // the bugs go on moving while it flies: where they stand a frame before it bursts
+        for (int i = 0; i < 100 && granade.active; i++) // the bugs go on moving while it flies: where they stand a frame before it bursts
         {
             at = bugs.Select(h => h.transform.position).ToArray();
             s.Type("wait 0.02");
         }
+        Assert.False(granade.active);
         Vector3 blast = GameObject.Find("SmallExplosion(Clone)").transform.position;
         Assert.True((blast - target).magnitude < 0.5f);
         Assert.True(bugs[0].currentHealth < before[0]);

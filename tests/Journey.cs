@@ -25,8 +25,19 @@ public static class Journey
         Session s = NewGame(difficulty);
         s.Type("click LandOnPlanetButton", "wait 2", "click PassTutorialButton");
         ShipBlueprint blueprint = Find<ShipBlueprint>();
-        for (int step = 0; !blueprint.canBeLanded; step++)
-            s.Type("press MoveShipPanel 640 360", "move " + (640 - 30 * (step % 5 + 1)) + " " + (360 - 30 * (step / 5)), "release");
+        float levelSize = Find<LevelGenerator>().levelSize;
+        // One-cell drags (30 pixels make a unit, the blueprint goes against the finger) walk a
+        // widening square around the panel's centre, where the first press puts the blueprint.
+        Vector3 cell = Vector3.zero;
+        Vector3[] ways = { Vector3.right, Vector3.up, Vector3.left, Vector3.down };
+        for (int side = 0; !blueprint.canBeLanded; side++)
+            for (int i = 0; i <= side / 2 && !blueprint.canBeLanded; i++)
+            {
+                Vector3 way = ways[side % 4];
+                cell += way;
+                Assert.True(Mathf.Abs(cell.x) < levelSize && Mathf.Abs(cell.y) < levelSize, "no free landing spot in the level; the blueprint stood at " + blueprint.transform.position);
+                s.Type("press MoveShipPanel 640 360", "move " + (640 - 30 * way.x) + " " + (360 - 30 * way.y), "release");
+            }
         s.Type("click LandShipButton", "wait 9");
         for (int i = 0; i < 3; i++) s.Type("wait 1", "click PassTutorialButton");
         Assert.DoesNotContain("(paused)", s.Show());
