@@ -138,6 +138,8 @@ public class GameManager : MonoBehaviour {
                 returnToMenu = false;
                 GameObject.Find("MainMenuManager").GetComponent<MainMenuManager>().FinishedLoading();
             }
+            // A mission left for the menu brings no results to the next one.
+            Destroy(GetComponent<MissionResults>());
         }
         // Forces a collection after each load, so garbage from the previous scene is freed.
         GC.Collect();
@@ -498,6 +500,7 @@ public class GameManager : MonoBehaviour {
             Invoke("LoadMap", 1.0f);
         } else {
             Time.timeScale = 1;
+            returnToMenu = true;
             uimanager.StartLoading();
             Invoke("LoadMainMenu", 1.0f);
         }

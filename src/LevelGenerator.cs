@@ -54,7 +54,7 @@ public class LevelGenerator : MonoBehaviour
         {
             PlaceMetals(metalsAmount);
             minimap = FindObjectOfType<Minimap>();
-            for (int i = 0; i<metalsAmount; i++)
+            for (int i = 0; i<metalsSources.Count; i++)
             {
                 // Indexes from 0, so this assumes metalsSources held no deposits from an earlier
                 // call; otherwise old positions are marked again.
@@ -102,6 +102,7 @@ public class LevelGenerator : MonoBehaviour
         seed = System.DateTime.Now.Millisecond;
         for (int i = 0; i < amountOfAreas; i++)
         {
+            triesToPlaceRock = 0;
             PickPointForArea();
         }
     }
@@ -408,13 +409,15 @@ public class LevelGenerator : MonoBehaviour
 
         for (int i = 0; i < amount; i++)
         {
+            triesToPlaceRock = 0;
             PickPointForMetalsSource();
         }
     }
 
     /// <summary>
     /// Searches only half the level size so deposits stay nearer the centre. It recurses until a
-    /// free 3-unit spot is found, so a crowded level can recurse without end.
+    /// free 3-unit spot is found, up to 100 tries, so a deposit that finds no room on a crowded
+    /// level is skipped.
     /// </summary>
     public void PickPointForMetalsSource()
     {
@@ -424,8 +427,9 @@ public class LevelGenerator : MonoBehaviour
         if (Physics2D.OverlapCircle(new Vector2(point.x, point.y), 3f) == null)
         {
             PlaceSingleMetalsSource(point);
-        } else
+        } else if (triesToPlaceRock < 100)
         {
+            triesToPlaceRock += 1;
             PickPointForMetalsSource();
         }
     }
@@ -505,14 +509,14 @@ public class LevelGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroy takes effect at the end of the frame, so Physics2D queries later in the same
-    /// generation pass can still hit these colliders.
+    /// Destroyed at once, so the Physics2D queries later in the same generation pass no longer hit
+    /// these colliders.
     /// </summary>
     private void RemoveCollidersFromFlatRocks()
     {
         for (int i = 0; i < flatRocks.Count; i++)
         {
-            Destroy(flatRocks[i]);
+            DestroyImmediate(flatRocks[i]);
         }
     }
 }

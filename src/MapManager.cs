@@ -116,6 +116,7 @@ public class MapManager : MonoBehaviour
                     if (chunksScripts[chunkPosition].underAttack)
                     {
                         selectedChunk = chunks[chunkPosition];
+                        CancelInvoke();
                         if (!selected)
                         {
                             selected = true;
@@ -125,8 +126,6 @@ public class MapManager : MonoBehaviour
                         {
                             uimanager.HideEnterArea();
                             uimanager.HideBuildInArea();
-                            // Unlike the other branches, this one does not cancel pending invokes,
-                            // so an earlier queued panel can still appear.
                             Invoke("SelectedChunkUnderAttack", 1f);
                         }
                     }

@@ -15,7 +15,7 @@ public class RandomGenerator
     {
         int rndInt = 0;
         
-        rndInt = Mathf.RoundToInt(Random.Range(min - 0.5f, max + 0.5f));
+        rndInt = Mathf.Clamp(Mathf.RoundToInt(Random.Range(min - 0.5f, max + 0.5f)), min, max);
 
         return rndInt;
     }

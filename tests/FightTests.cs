@@ -73,6 +73,18 @@ public class FightTests
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Resource").Length);
         Assert.All(GameObject.FindGameObjectsWithTag("Resource"), m => Assert.Null(m.GetComponent<CircleCollider2D>()));
         Assert.All(GameObject.FindGameObjectsWithTag("FlatRock"), f => Assert.Null(f.GetComponent<CircleCollider2D>()));
+
+        // The flat stones' colliders are gone before the rock areas of the same pass are placed.
+        level.GetComponent<LevelGenerator>().GenerateSandRocksLevel(5, 9, 2, 0, 1);
+        Assert.All(GameObject.FindGameObjectsWithTag("FlatRock"), f => Assert.Null(f.GetComponent<CircleCollider2D>()));
+    }
+
+    [Fact]
+    public void MetalsThatFindNoRoomOnTheLevelAreLeftOut()
+    {
+        using Session s = Fight(metals: 40); // a 3-unit circle each, in half the level: not all fit
+        Assert.InRange(GameObject.FindGameObjectsWithTag("Resource").Length, 2, 39);
+        Assert.Contains("text=\"Exterminate alien threat\"", s.Show("Objective"));
     }
 
     [Fact]

@@ -92,6 +92,13 @@ public class LandingTests
         s.Type("click GoToMapButton", "wait 2");
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.Contains("[menuWithoutSave]", s.Show("MainMenu"));
+        Assert.Contains("[finishedloading]", s.Show("LoadingScreen"));
+
+        // The lost landing's results are gone: the next game's first fight is the one counted.
+        Journey.Land(s);
+        Journey.Enter(s, Vector3.zero);
+        s.Type("click KillAllBugsButton", "wait 2", "click GoToMapButton", "wait 3");
+        Assert.Equal(0, Journey.Find<MapManager>().chunksScripts[Vector3.zero].bugsThreatLevel);
     }
 
     [Fact]
