@@ -69,8 +69,6 @@ public class AcidBug : MonoBehaviour
                 // picks a new detour.
                 if (timeSpentGoingAround > 1)
                 {
-                    goingAround = false;
-
                     if (SeePlayer())
                     {
                         StalkPlayer();

@@ -67,8 +67,6 @@ public class ArmoredBug : MonoBehaviour
 
                 if (timeSpentGoingAround > 1)
                 {
-                    goingAroundObstacle = false;
-
                     if (SeeTarget())
                     {
                         StalkTarget();
@@ -108,7 +106,7 @@ public class ArmoredBug : MonoBehaviour
                 }
             }
 
-            else if (movingToTarget)
+            else if (movingToTarget && target)
             {
 
                 transform.up = target.position - transform.position;
@@ -176,6 +174,7 @@ public class ArmoredBug : MonoBehaviour
         movingToTarget = false;
         goingAroundMate = true;
         selfContact.goingAroundMate = true;
+        timeSpentGoingAround = 0;
 
 
         // Turning the direction to the target by 90 degrees sidesteps two units to its left.
@@ -306,8 +305,7 @@ public class ArmoredBug : MonoBehaviour
     {
 
         bool valueToReturn = true;
-        // The end point is transform.up taken as a world position, not a point ahead of the bug.
-        hit = Physics2D.Linecast(new Vector2(transform.position.x, transform.position.y), new Vector2(transform.up.x, transform.up.y));
+        hit = Physics2D.Linecast(new Vector2(transform.position.x, transform.position.y), new Vector2(target.position.x, target.position.y));
         if (hit.collider && hit.collider.gameObject.CompareTag(StringsHolder.obstacleTag))
         {
             valueToReturn = false;
@@ -320,9 +318,8 @@ public class ArmoredBug : MonoBehaviour
     bool FreeForward()
     {
         bool valueToReturn = true;
-        // The second argument is used as a direction, so this casts along the target's world
-        // coordinates from the origin, 0.4 units long.
-        hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y), new Vector2(target.position.x, target.position.y), 0.4f);
+        // A ray 0.4 units long toward the target.
+        hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y), target.position - transform.position, 0.4f);
         if (hit.collider && hit.collider.gameObject.CompareTag(this.gameObject.tag))
         {
             contact = hit.collider.gameObject.GetComponent<BugsContactScript>();
@@ -377,6 +374,8 @@ public class ArmoredBug : MonoBehaviour
         selfContact.closeEnough = false;
         movingToTarget = false;
         goingAroundObstacle = false;
+        goingAroundMate = false;
+        selfContact.goingAroundMate = false;
         dead = true;
 
         if (stepSounds.isPlaying)

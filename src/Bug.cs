@@ -68,7 +68,6 @@ public class Bug : MonoBehaviour
                 // reached, so a bug cannot stay stuck on an unreachable point.
                 if(timeSpentGoingAround > 1f)
                 {
-                    goingAroundObstacle = false;
                     if (SeeTarget())
                     {
                         StalkTarget();
@@ -100,7 +99,7 @@ public class Bug : MonoBehaviour
                     }
                 }
             }
-            else if (movingToTarget && canAttack)
+            else if (movingToTarget && canAttack && target)
             {
                 transform.up = target.position - transform.position;
                 transform.position = Vector3.MoveTowards(transform.position, target.position, speed * Time.deltaTime);
@@ -129,8 +128,8 @@ public class Bug : MonoBehaviour
         float y = 0f;
         DateTime dt = DateTime.Now;
         UnityEngine.Random.InitState(dt.Millisecond);
-        // An obstacle hit during a detour pushes 3 units forward with a small sideways jitter. A
-        // first hit steps 1.5 units to a random side and 0.1 back.
+        // A detour that ends without sight of the target pushes 3 units forward with a small
+        // sideways jitter. A first hit steps 1.5 units to a random side and 0.1 back.
         if (goingAroundObstacle)
         {
             x = UnityEngine.Random.Range(-0.4f, 0.4f);
@@ -155,6 +154,7 @@ public class Bug : MonoBehaviour
         movingToTarget = false;
         goingAroundMate = true;
         selfContact.goingAroundMate = true;
+        timeSpentGoingAround = 0.0f;
         Vector3 vectorToTarget = (target.position - transform.position).normalized;
         // Rotating by 90 degrees one way or the other gives a sidestep of length 2 perpendicular
         // to the line to the target.
@@ -259,9 +259,7 @@ public class Bug : MonoBehaviour
     bool SeeTarget()
     {
         bool value = true;
-        // The second argument is used as an end point. transform.up is a direction, so the line
-        // runs toward the unit vector's coordinates rather than ahead of the bug.
-        hit = Physics2D.Linecast(new Vector2(transform.position.x, transform.position.y), new Vector2(transform.up.x, transform.up.y));
+        hit = Physics2D.Linecast(new Vector2(transform.position.x, transform.position.y), new Vector2(target.position.x, target.position.y));
         if (hit.collider)
         {
             if (hit.collider.gameObject.CompareTag(StringsHolder.obstacleTag))
@@ -275,9 +273,8 @@ public class Bug : MonoBehaviour
     bool FreeForward()
     {
         bool value = true;
-        // Raycast takes a direction here, and the target's position is passed as that direction.
         // The ray is 0.4 units long.
-        hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y), new Vector2(target.position.x, target.position.y), 0.4f);
+        hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y), target.position - transform.position, 0.4f);
         if (hit.collider)
         {
             if (hit.collider.gameObject.CompareTag(gameObject.tag))
@@ -348,6 +345,8 @@ public class Bug : MonoBehaviour
         canAttack = false;
         movingToTarget = false;
         goingAroundObstacle = false;
+        goingAroundMate = false;
+        selfContact.goingAroundMate = false;
         dead = true;
         if (stepSounds.isPlaying)
             stepSounds.Stop();

@@ -66,7 +66,6 @@ public class SpikedBug : MonoBehaviour {
 				// After 1 s of detour it checks line of sight again and either resumes the chase
 				// or picks a new detour.
 				if (timeSpentGoingAround > 1f) {
-					goingAroundObstacle = false;
 					if (SeeTarget ())
 						StalkTarget ();
 					else
@@ -86,7 +85,7 @@ public class SpikedBug : MonoBehaviour {
 					else
 						GoAroundMate ();
 				}
-			} else if (movingToTarget) {
+			} else if (movingToTarget && target) {
 				transform.up = target.position - transform.position;
 				transform.position = Vector3.MoveTowards (transform.position, target.position, speed * Time.deltaTime);
 			}
@@ -135,6 +134,7 @@ public class SpikedBug : MonoBehaviour {
 		movingToTarget = false;
 		goingAroundMate = true;
 		selfContact.goingAroundMate = true;
+		timeSpentGoingAround = 0;
 		var p = Quaternion.Euler(0,0,90)* (target.position - transform.position).normalized * 2f; 
 		goAroundTarget = p + transform.position;
 	}
@@ -200,8 +200,7 @@ public class SpikedBug : MonoBehaviour {
 	}
 	bool SeeTarget(){
 		bool result = true;
-		// The end point is the facing vector itself, not an offset from the bug's position.
-		hit = Physics2D.Linecast (new Vector2 (transform.position.x, transform.position.y), new Vector2 (transform.up.x, transform.up.y));
+		hit = Physics2D.Linecast (new Vector2 (transform.position.x, transform.position.y), new Vector2 (target.position.x, target.position.y));
 		if ((bool)hit.collider) {
 			if (hit.collider.gameObject.CompareTag (StringsHolder.obstacleTag)) {
 				result = false;
@@ -211,9 +210,8 @@ public class SpikedBug : MonoBehaviour {
 	}
 	bool FreeForward(){
 		bool result = true;
-		// The second argument is a direction, so the target's world position is used as a
-		// direction over 0.4 units.
-		hit = Physics2D.Raycast (new Vector2 (transform.position.x, transform.position.y), new Vector2(target.position.x, target.position.y), 0.4f);
+		// A ray 0.4 units long toward the target.
+		hit = Physics2D.Raycast (new Vector2 (transform.position.x, transform.position.y), target.position - transform.position, 0.4f);
 		if ((bool)hit.collider) {
 			if (hit.collider.gameObject.CompareTag (gameObject.tag)) {
 				contact = hit.collider.gameObject.GetComponent<BugsContactScript> ();
@@ -259,6 +257,8 @@ public class SpikedBug : MonoBehaviour {
 		selfContact.closeEnough = false;
 		movingToTarget = false;
 		goingAroundObstacle = false;
+		goingAroundMate = false;
+		selfContact.goingAroundMate = false;
 		dead = true;
 		if (stepSounds.isPlaying)
 			stepSounds.Stop ();

@@ -17,8 +17,8 @@ public class SpikedBugAttackZone : MonoBehaviour {
 		}
 	}
 	void OnTriggerExit2D(Collider2D collider){
-		// Only leaving of the current target ends close range; throws if target is null.
-		if (collider.gameObject == spikedBug.target.gameObject) {
+		// Only leaving of the current target ends close range.
+		if (collider.transform == spikedBug.target) {
 			SendMessageUpwards ("TargetNotClose", SendMessageOptions.DontRequireReceiver);
 		}
 	}
