@@ -38,9 +38,12 @@ public class CameraShake : MonoBehaviour
             trauma = 0;
         }
         // Squaring, e.g. trauma 0.5 gives 0.25, so small hits barely shake.
+        float lastShake = shake;
         shake = trauma * trauma + bgTrauma*bgTrauma;
         if (shake > 0)
             ApplyShakeToCamera();
+        else if (lastShake > 0)
+            ResetCamera();
     }
 
     /// <summary>
@@ -58,7 +61,8 @@ public class CameraShake : MonoBehaviour
 
     void ResetCamera()
     {
-
+        transform.rotation = Quaternion.identity;
+        transform.localPosition = Vector3.zero;
     }
 
     /// <summary>

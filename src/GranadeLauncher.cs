@@ -60,7 +60,7 @@ public class GranadeLauncher : MonoBehaviour {
             // Damage falls off in a straight line from full at the centre to zero at the radius;
             // at half the radius half of explosionDamage is dealt.
             objects[i].gameObject.SendMessage(StringsHolder.takeDamage,
-                (1 - ((point - objects[i].transform.position).magnitude / explosionRadius)) * explosionDamage);
+                Mathf.Clamp01(1 - ((point - objects[i].transform.position).magnitude / explosionRadius)) * explosionDamage);
         }
 
         Instantiate(Resources.Load<GameObject>("Explosions/SmallExplosion"), granade.transform.position, Quaternion.identity);

@@ -80,6 +80,7 @@ public class PlayerHealth : MonoBehaviour {
         // Heal amounts stack: each Healing tick adds 1 health at 1 s intervals until the pool is
         // empty, though health stops at maxHealth while the pool keeps counting down.
         healAmount += healAm;
+        CancelInvoke(healing);
         Invoke(healing, 0);
     }
 
@@ -87,6 +88,7 @@ public class PlayerHealth : MonoBehaviour {
         healAmount--;
         if (currentHealth < maxHealth) {
             currentHealth++;
+            healthImage.fillAmount = currentHealth / maxHealth;
         }
         if (healAmount > 0) {
             Invoke(healing, 1);
@@ -118,7 +120,7 @@ public class PlayerHealth : MonoBehaviour {
         for (int i = 0; i < hitColliders.Length; i++) {
             // Damage falls off linearly from 45 at the centre to 0 at radius 3; at 1.5 units away
             // it is 22.5.
-            hitColliders[i].gameObject.SendMessage(StringsHolder.takeDamage, (1 - (pPos - hitColliders[i].transform.position).magnitude / 3) * 45);
+            hitColliders[i].gameObject.SendMessage(StringsHolder.takeDamage, Mathf.Clamp01(1 - (pPos - hitColliders[i].transform.position).magnitude / 3) * 45);
         }
 
         FindObjectOfType<GameManager>().PlayerDied();

@@ -35,10 +35,11 @@ public class SecondaryWeapon : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Re-enables the button only if ammo remains, so an empty clip stays locked until ResetAmmo.
+	/// Re-enables the button only if ammo remains or is infinite, so an empty clip stays locked until
+	/// ResetAmmo.
 	/// </summary>
 	void Cooldown(){
-		if (ammo > 0)
+		if (ammo > 0 || infiniteAmmo)
 			button.interactable = true;
 	}
 	/// <summary>

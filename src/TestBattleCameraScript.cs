@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class TestBattleCameraScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler {
+public class TestBattleCameraScript : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 	bool tracking;
 	public Camera cam;
 	public Transform cameraPoint;
@@ -12,7 +12,7 @@ public class TestBattleCameraScript : MonoBehaviour, IPointerDownHandler, IPoint
 	/// <summary>
 	/// Works only during a press, with one finger panning and two fingers zooming.
 	/// </summary>
-	public void OnPointerClick(PointerEventData eventData){
+	void Update(){
 		if (tracking) {
 			if (Input.touchCount == 1) {
 				//Camera movement

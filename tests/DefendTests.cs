@@ -138,6 +138,14 @@ public class DefendTests
     }
 
     [Fact]
+    public void TheTestBattleCameraFollowsAFingerDraggedOnIt()
+    {
+        using Session s = new Session().Start("TestBattle");
+        s.Type("wait 1", "press TestBattleCameraPanel 640 360", "move 740 360", "wait 1", "release");
+        Assert.Contains("TestBattleCameraPoint (100, 0)", s.Show("TestBattleCameraPoint"));
+    }
+
+    [Fact]
     public void TheDroneKilledInADefenceRevivesAtTheOutpostAndFliesAndFiresAgain()
     {
         using Session s = Map();
@@ -154,6 +162,20 @@ public class DefendTests
         Assert.True(player.transform.position.y > 1);
         Journey.AimAt(s, player.transform.position + Vector3.up, 1);
         Assert.True(Journey.Find<Weapon>().shotsFired > 0);
+    }
+
+    [Fact]
+    public void AHealRaisesTheHealthBarAsItTicks()
+    {
+        using Session s = new Session().Start("TestBattle");
+        PlayerHealth drone = Journey.Find<PlayerHealth>();
+        s.Type("wait 1");
+        drone.TakeDamage(20);
+        drone.invulnerable = true; // no bite in between: this is about the heal
+        drone.Heal(2);
+        s.Type("wait 1.5");
+        Assert.Equal(drone.maxHealth - 18, drone.currentHealth);
+        Assert.Contains("fill=" + (drone.currentHealth / drone.maxHealth).ToString("0.##"), s.Show("HealthBar"));
     }
 
     [Fact]

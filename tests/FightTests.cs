@@ -109,6 +109,18 @@ public class FightTests
     }
 
     [Fact]
+    public void AnInfiniteShockerIsReadyAgainAfterEveryReload()
+    {
+        using Session s = Fight();
+        Journey.Find<PlayerHealth>().invulnerable = true;
+        SecondaryWeapon shocker = Journey.Find<SecondaryWeapon>();
+        shocker.infiniteAmmo = true;
+        for (int i = 0; i < 4; i++) s.Type("click SecondaryWeaponButton", "wait " + (shocker.reloadTime + 0.1f));
+        Assert.Equal(-1, shocker.ammo); // all four fired
+        Assert.DoesNotContain("disabled", s.Show("SecondaryWeaponButton"));
+    }
+
+    [Fact]
     public void TheGrenadeHurtsOnlyEnemiesWithinItsBlast()
     {
         using Session s = Fight(weapon: "Minigun", secondary: "GranadeLauncher");

@@ -57,6 +57,18 @@ public class LandingTests
     }
 
     [Fact]
+    public void TheCameraComesBackToRestWhenTheShakingStops()
+    {
+        using Session s = Journey.Landed();
+        CameraShake shake = Journey.Find<CameraShake>();
+        s.Type("press AimJoystick 1280 150", "wait 1", "release");
+        for (int i = 0; i < 100 && shake.shake > 0; i++) s.Type("wait 0.1"); // hits and blasts nearby shake it too
+        Assert.Equal(0f, shake.shake);
+        Assert.Equal(Vector3.zero, shake.transform.localPosition);
+        Assert.Equal(Quaternion.identity, shake.transform.rotation);
+    }
+
+    [Fact]
     public void ABiteLowersTheDronesHealth()
     {
         using Session s = Journey.Landed();
