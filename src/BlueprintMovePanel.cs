@@ -34,7 +34,9 @@ public class BlueprintMovePanel : MonoBehaviour, IPointerClickHandler, IPointerD
 
             // Subtracting the finger delta moves the view opposite to the drag, like pulling the
             // map.
-            currentPosition -= new Vector3(Input.GetTouch(id).deltaPosition.x, Input.GetTouch(id).deltaPosition.y, 0) * sensitivity * Time.deltaTime;
+            for (int i = 0; i < Input.touchCount; i++)
+                if (Input.GetTouch(i).fingerId == id)
+                    currentPosition -= new Vector3(Input.GetTouch(i).deltaPosition.x, Input.GetTouch(i).deltaPosition.y, 0) * sensitivity * Time.deltaTime;
 
 
 

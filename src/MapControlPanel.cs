@@ -30,7 +30,9 @@ public class MapControlPanel : MonoBehaviour, IPointerClickHandler, IPointerDown
         if (tracking&&id!=100)
         {
             // Moves the camera against the finger motion, kept within ±2.5 units on each axis.
-            camPosition -= new Vector3(Input.GetTouch(id).deltaPosition.x, Input.GetTouch(id).deltaPosition.y, 0f)*Time.deltaTime*sensitivity;
+            for (int i = 0; i < Input.touchCount; i++)
+                if (Input.GetTouch(i).fingerId == id)
+                    camPosition -= new Vector3(Input.GetTouch(i).deltaPosition.x, Input.GetTouch(i).deltaPosition.y, 0f)*Time.deltaTime*sensitivity;
             camPosition.x = Mathf.Clamp(camPosition.x, -2.5f, 2.5f);
             camPosition.y = Mathf.Clamp(camPosition.y, -2.5f, 2.5f);
             cameraPoint.position = camPosition;
@@ -39,9 +41,8 @@ public class MapControlPanel : MonoBehaviour, IPointerClickHandler, IPointerDown
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // Uses Input.GetTouch, so this works only with touch input. Rounding gives whole-number
-        // positions that match the keys in MapManager.chunks.
-        Vector3 point = RandomGenerator.RoundVector3(mapCamera.ScreenToWorldPoint(Input.GetTouch(eventData.pointerId).position));
+        // Rounding gives whole-number positions that match the keys in MapManager.chunks.
+        Vector3 point = RandomGenerator.RoundVector3(mapCamera.ScreenToWorldPoint(eventData.position));
         mapManager.SelectChunk(point);
     }
 

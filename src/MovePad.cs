@@ -21,7 +21,9 @@ public class MovePad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IP
     void Update() {
         // touchId 100 marks no active finger.
         if (tracking && Input.touchCount > 0 && touchId != 100) {
-            curPos = Input.GetTouch(touchId).position;
+            for (int i = 0; i < Input.touchCount; i++)
+                if (Input.GetTouch(i).fingerId == touchId)
+                    curPos = Input.GetTouch(i).position;
             // Divided by 20, so a 100-pixel drag gives a length of 5 before clamping; lengths
             // below moveDelay count as no movement.
             move = (curPos - startPos) / 20;
@@ -40,9 +42,7 @@ public class MovePad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IP
     public void OnPointerDown(PointerEventData eventData) {
         tracking = true;
         touchId = eventData.pointerId;
-        // Input.GetTouch indexes the current touch list, while pointerId identifies a finger, so
-        // the two match only when indices line up.
-        startPos = Input.GetTouch(touchId).position;
+        startPos = eventData.position;
         droneControl.StartMooving();
     }
 

@@ -31,7 +31,9 @@ public class MoveShipPanelScript : MonoBehaviour, IPointerClickHandler, IPointer
         if (tracking && !shipLanded) {
             // Subtracting the delta moves the ship opposite to the finger, at twice the drag per
             // second.
-            currentPosition -= new Vector3(Input.GetTouch(id).deltaPosition.x, Input.GetTouch(id).deltaPosition.y, 0) * 2 * Time.deltaTime;
+            for (int i = 0; i < Input.touchCount; i++)
+                if (Input.GetTouch(i).fingerId == id)
+                    currentPosition -= new Vector3(Input.GetTouch(i).deltaPosition.x, Input.GetTouch(i).deltaPosition.y, 0) * 2 * Time.deltaTime;
             roundedCurrentPosition = RandomGenerator.RoundVector3(currentPosition);
 
             // Positions are rounded, and moves that leave the open square of plus or minus
