@@ -174,6 +174,7 @@ public class BugsSpawner : MonoBehaviour
         else if(threatLevel >=6 && threatLevel <=8)
         {
             encounter = true;
+            countBugs = true;
             
             for (int i = 0; i < threatLevel-5; i++)
             {
@@ -185,9 +186,8 @@ public class BugsSpawner : MonoBehaviour
                 minimap.MarkStaticEnemyOnMap(hiveNeurons[i]);
             }
 
-            // neuronsCount is also the index of the next neuron to spawn around, so this divides
-            // by its current value. A zero value gives an infinite interval.
-            spawnTimeForBugs = 1.5f/neuronsCount;
+            // The interval shortens with the neurons: 1.5 s for one neuron, 0.5 s for three.
+            spawnTimeForBugs = 1.5f/hiveNeurons.Count;
 
             FindObjectOfType<UIManager>().ShowObjective("Destroy all hive neurons");
 
@@ -209,6 +209,7 @@ public class BugsSpawner : MonoBehaviour
         else if(threatLevel == 9)
         {
             encounter = true;
+            countBugs = true;
 
             SpawnHive();
             spawnTimeForBugs = 1.2f;
@@ -435,8 +436,8 @@ public class BugsSpawner : MonoBehaviour
             {
                 Random.InitState(System.DateTime.Now.Millisecond);
                 // neuronsCount cycles through the neurons round-robin. A destroyed neuron shrinks
-                // the list, and the wrap check below brings the index back into range.
-                Vector3 position = hiveNeurons[neuronsCount].transform.position + RandomGenerator.RandomPointOnCircle(5f);
+                // the list, so the index is wrapped into range before it is used.
+                Vector3 position = hiveNeurons[neuronsCount % hiveNeurons.Count].transform.position + RandomGenerator.RandomPointOnCircle(5f);
 
                 int bugsAmount = RandomGenerator.RandomInt(3,hiveNeurons.Count);
                 int armoredBugsAmount = RandomGenerator.RandomInt(0, hiveNeurons.Count);
@@ -900,12 +901,18 @@ public class BugsSpawner : MonoBehaviour
             activeBugs[i].GetComponent<Health>().Invoke(StringsHolder.killObject, UnityEngine.Random.Range(0.2f, 1f));
         }
 
-        // Spiked bugs are not killed here.
         for (int i = 0; i < activeArmoredBugs.Count; i++)
         {
             UnityEngine.Random.InitState(noise + i);
 
             activeArmoredBugs[i].GetComponent<Health>().Invoke(StringsHolder.killObject, UnityEngine.Random.Range(0.2f, 1f));
+        }
+
+        for (int i = 0; i < activeSpikedBugs.Count; i++)
+        {
+            UnityEngine.Random.InitState(noise + i);
+
+            activeSpikedBugs[i].GetComponent<Health>().Invoke(StringsHolder.killObject, UnityEngine.Random.Range(0.2f, 1f));
         }
     }
 

@@ -156,6 +156,9 @@ public class FightTests
         using Session s = Fight(threat: 6, weapon: "Minigun");
         Assert.Contains("text=\"Destroy all hive neurons\"", s.Show("Objective"));
         BugsSpawner spawner = Journey.Find<BugsSpawner>();
+        Health bug = spawner.activeBugs[0].GetComponent<Health>();
+        bug.TakeDamage(bug.currentHealth);
+        Assert.Equal(1, spawner.bugsKilled); // kills count while the neurons stand
         Transform neuron = spawner.hiveNeurons.Single().transform;
         ShootDown(s, neuron);
         s.Type("wait 1");
@@ -165,14 +168,31 @@ public class FightTests
     }
 
     [Fact]
+    public void TheNeuronsSendBugsInTurnTillTheyFall()
+    {
+        using Session s = Fight(threat: 7);
+        Journey.Find<PlayerHealth>().invulnerable = true;
+        BugsSpawner spawner = Journey.Find<BugsSpawner>();
+        Assert.True(spawner.spawnedGroups.Count < 9); // more than the first of the 10 groups is out; each comes back after 5 s
+        for (int i = 0; i < 20 && spawner.neuronsCount != 1; i++) s.Type("wait 0.1");
+        Health last = spawner.hiveNeurons[1].GetComponent<Health>();
+        last.TakeDamage(last.currentHealth); // the last in the list falls while the turn points at it
+        s.Type("wait 6");
+        Assert.True(spawner.spawnedGroups.Count < 9); // the one left goes on
+    }
+
+    [Fact]
     public void TheHiveDestroyedWinsTheGame()
     {
         using Session s = Fight(threat: 9, weapon: "Minigun");
         Assert.Contains("text=\"Destroy the hive\"", s.Show("Objective"));
         Journey.Find<BugsSpawner>().spawnBugs = false; // only the hive's first bugs stand in the way
+        Health bug = Journey.Find<BugsSpawner>().activeBugs[0].GetComponent<Health>();
+        bug.TakeDamage(bug.currentHealth); // a kill before the hive falls
         ShootDown(s, Journey.Find<BugsSpawner>().hive);
         s.Type("wait 2");
         Assert.True(Journey.Find<MissionResults>().hiveDestroyed);
+        Assert.True(Journey.Find<MissionResults>().bugsKilled > 0 && Journey.Find<MissionResults>().samplesCollected > 0);
         int shots = Journey.Find<MissionResults>().shotsFired;
         Assert.True(shots > 0);
         s.Type("click GoToMapButton", "wait 3");
