@@ -88,7 +88,7 @@ public class PlayerHealth : MonoBehaviour {
         healAmount--;
         if (currentHealth < maxHealth) {
             currentHealth++;
-            healthImage.fillAmount = currentHealth / maxHealth;
+            CheckHealth();
         }
         if (healAmount > 0) {
             Invoke(healing, 1);
