@@ -111,10 +111,9 @@ public class AcidBug : MonoBehaviour
         movingToPlayer = false;
 
         float randomSway = 0;
-        float randomOffset = 0;
+        float forwardOffset = 0;
 
-        System.DateTime randomTimeA = System.DateTime.Now;
-        Random.InitState(randomTimeA.Millisecond);
+        Random.InitState(System.DateTime.Now.Millisecond);
 
         // A second call while already going around pushes three units ahead with a small sway; the
         // first call backs off a little and steps 1.5 units to a random side.
@@ -124,10 +123,9 @@ public class AcidBug : MonoBehaviour
 
 
 
-            System.DateTime randomTimeB = System.DateTime.Now;
-            Random.InitState(randomTimeB.Millisecond + 1);
+            Random.InitState(System.DateTime.Now.Millisecond + 1);
 
-            randomOffset = 3f;
+            forwardOffset = 3f;
         }
         else
         {
@@ -137,11 +135,11 @@ public class AcidBug : MonoBehaviour
 
             Random.InitState(System.DateTime.Now.Millisecond + 1);
 
-            randomOffset = -0.1f;
+            forwardOffset = -0.1f;
         }
 
 
-        target = transform.position + transform.forward * randomOffset + transform.right * randomSway;
+        target = transform.position + transform.forward * forwardOffset + transform.right * randomSway;
         goingAround = true;
     }
 
@@ -315,7 +313,7 @@ public class AcidBug : MonoBehaviour
         // Launch pitch for a projectile to land at distance d on flat ground: asin(d*g/v^2)/2,
         // negated so the launcher tilts up. For d=5 and spitsSpeed=10 this gives about -14.7
         // degrees; if d*g exceeds v^2 the asin has no real result and the angle becomes NaN.
-        angle = (float)(-(180 / Mathf.PI) * Mathf.Asin(Vector3.Magnitude(player.position - transform.position) * 9.81f / (spitsSpeed * spitsSpeed)) / 2);
+        angle = -(180 / Mathf.PI) * Mathf.Asin(Vector3.Magnitude(player.position - transform.position) * 9.81f / (spitsSpeed * spitsSpeed)) / 2;
        
         
 

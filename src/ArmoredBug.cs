@@ -144,27 +144,25 @@ public class ArmoredBug : MonoBehaviour
         movingToTarget = false;
 
         float randomSway = 0;
-        float randomOffset = 0;
+        float forwardOffset = 0;
 
-        System.DateTime randomTimeA = System.DateTime.Now;
-        Random.InitState(randomTimeA.Millisecond);
+        Random.InitState(System.DateTime.Now.Millisecond);
 
         if (goingAroundObstacle)
         {
             randomSway = Random.Range(-0.4f, 0.4f);
-            System.DateTime randomTimeB = System.DateTime.Now;
-            Random.InitState(randomTimeB.Millisecond + 1);
-            randomOffset = 3f;
+            Random.InitState(System.DateTime.Now.Millisecond + 1);
+            forwardOffset = 3f;
         }
         else
         {
             randomSway = direction[Mathf.RoundToInt(UnityEngine.Random.Range(-.5f, 1.5f))] * 1.5f;
             Random.InitState(System.DateTime.Now.Millisecond + 1);
-            randomOffset = -0.1f;
+            forwardOffset = -0.1f;
         }
 
 
-        goAroundTarget = transform.position + transform.up * randomOffset + transform.right * randomSway;
+        goAroundTarget = transform.position + transform.up * forwardOffset + transform.right * randomSway;
         goingAroundObstacle = true;
     }
 

@@ -126,15 +126,13 @@ public class Bug : MonoBehaviour
         movingToTarget = false;
         float x = 0f;
         float y = 0f;
-        DateTime dt = DateTime.Now;
-        UnityEngine.Random.InitState(dt.Millisecond);
+        UnityEngine.Random.InitState(DateTime.Now.Millisecond);
         // A detour that ends without sight of the target pushes 3 units forward with a small
         // sideways jitter. A first hit steps 1.5 units to a random side and 0.1 back.
         if (goingAroundObstacle)
         {
             x = UnityEngine.Random.Range(-0.4f, 0.4f);
-            DateTime dt2 = DateTime.Now;
-            UnityEngine.Random.InitState(dt2.Millisecond+1);
+            UnityEngine.Random.InitState(DateTime.Now.Millisecond+1);
             y = 3f;
         }
         else

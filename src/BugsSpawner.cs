@@ -123,7 +123,7 @@ public class BugsSpawner : MonoBehaviour
     /// Picks a random player object and ignores the bug position. Throws if playerObjects is empty,
     /// so FindPlayerObjects must have run first.
     /// </summary>
-    public Transform FindTargetForBug(Vector3 bug)
+    public Transform FindTargetForBug(Vector3 bugPosition)
     {
         Random.InitState(System.DateTime.Now.Millisecond);
         return playerObjects[RandomGenerator.RandomInt(0,playerObjects.Count-1)];
@@ -491,8 +491,8 @@ public class BugsSpawner : MonoBehaviour
             Random.InitState(System.DateTime.Now.Millisecond);
             // Spreads spawns along the edge across half the level size on either side of its
             // centre.
-            float randomPoint = Random.Range(-levelSize/2, levelSize/2);
-            Vector3 position = pointForSpawnOnDefend.transform.position + (pointForSpawnOnDefend.transform.up * randomPoint);
+            float randomOffset = Random.Range(-levelSize/2, levelSize/2);
+            Vector3 position = pointForSpawnOnDefend.transform.position + (pointForSpawnOnDefend.transform.up * randomOffset);
 
             int bugsAmount = 3 + RandomGenerator.RandomInt(0, 2*level);
             int armoredBugsAmount = 0;
@@ -646,19 +646,19 @@ public class BugsSpawner : MonoBehaviour
     {
         // The corpse prefab is fixed at setup; later corpse fallbacks re-read the cached flag.
         detailedDeadBugs = FindObjectOfType<Settings>().detailedDeadBugs;
-        string poolObject = string.Empty;
+        string deadBugPrefabName = string.Empty;
         if (detailedDeadBugs)
         {
-            poolObject = "DeadBugHQ";
+            deadBugPrefabName = "DeadBugHQ";
         }
         else
         {
-            poolObject = "DeadBug";
+            deadBugPrefabName = "DeadBug";
         }
 
         for (int i = 0; i < deadBugsAmount; i++)
         {
-            GameObject bug = Instantiate(Resources.Load<GameObject>("Enemies/" + poolObject));
+            GameObject bug = Instantiate(Resources.Load<GameObject>("Enemies/" + deadBugPrefabName));
             bug.SetActive(false);
             deadBugs.Add(bug);
         }
@@ -755,7 +755,7 @@ public class BugsSpawner : MonoBehaviour
         }
         else
         {
-            GameObject deadArmoredbug = Instantiate(Resources.Load<GameObject>("Enemies/DeadArmoredBug"), armoredBug.transform.position, armoredBug.transform.rotation);
+            Instantiate(Resources.Load<GameObject>("Enemies/DeadArmoredBug"), armoredBug.transform.position, armoredBug.transform.rotation);
         }
 
         armoredBug.SetActive(false);
@@ -794,7 +794,7 @@ public class BugsSpawner : MonoBehaviour
         }
         else
         {
-            GameObject deadSpikedBug = Instantiate(Resources.Load<GameObject>("Enemies/DeadSpikedBug"), spikedBug.transform.position, spikedBug.transform.rotation);
+            Instantiate(Resources.Load<GameObject>("Enemies/DeadSpikedBug"), spikedBug.transform.position, spikedBug.transform.rotation);
         }
 
         spikedBug.SetActive(false);
@@ -938,39 +938,39 @@ public class BugsSpawner : MonoBehaviour
     /// </summary>
     public Transform FindTargetForTurret(Vector3 turretPosition)
     {
-        int n = 0;
+        int closestIndex = 0;
         int type = 0;
         float distance;
 
         distance = Mathf.Infinity;
-        float dist1 = 0f;
+        float bugDistance = 0f;
         for (int i = 0; i < activeBugs.Count; i++)
         {
-            dist1 = (turretPosition - activeBugs[i].transform.position).magnitude;
-            if (dist1 < distance)
+            bugDistance = (turretPosition - activeBugs[i].transform.position).magnitude;
+            if (bugDistance < distance)
             {
-                distance = dist1;
-                n = i;
+                distance = bugDistance;
+                closestIndex = i;
                 type = 1;
             }
         }
         for (int i = 0; i < activeArmoredBugs.Count; i++)
         {
-            dist1 = (turretPosition - activeArmoredBugs[i].transform.position).magnitude;
-            if (dist1 < distance)
+            bugDistance = (turretPosition - activeArmoredBugs[i].transform.position).magnitude;
+            if (bugDistance < distance)
             {
-                distance = dist1;
-                n = i;
+                distance = bugDistance;
+                closestIndex = i;
                 type = 2;
             }
         }
         for (int i = 0; i < activeSpikedBugs.Count; i++)
         {
-            dist1 = (turretPosition - activeSpikedBugs[i].transform.position).magnitude;
-            if (dist1 < distance)
+            bugDistance = (turretPosition - activeSpikedBugs[i].transform.position).magnitude;
+            if (bugDistance < distance)
             {
-                distance = dist1;
-                n = i;
+                distance = bugDistance;
+                closestIndex = i;
                 type = 3;
             }
         }
@@ -978,11 +978,11 @@ public class BugsSpawner : MonoBehaviour
         switch (type)
         {
             case 1:
-                return activeBugs[n].transform;
+                return activeBugs[closestIndex].transform;
             case 2:
-                return activeArmoredBugs[n].transform;
+                return activeArmoredBugs[closestIndex].transform;
             case 3:
-                return activeSpikedBugs[n].transform;
+                return activeSpikedBugs[closestIndex].transform;
         }
         return null;
     }

@@ -8,8 +8,7 @@ public class Hive : MonoBehaviour
     /// </summary>
     public void Death()
     {
-        BugsSpawner spawner = FindObjectOfType<BugsSpawner>();
-        spawner.HiveDestroyed();
+        FindObjectOfType<BugsSpawner>().HiveDestroyed();
         FindObjectOfType<Minimap>().RemoveStaticEnemieMark(gameObject);
         Instantiate(Resources.Load<GameObject>("Enemies/DeadHive"), transform.position, Quaternion.identity);
     }

@@ -4,8 +4,7 @@ public class HiveNeuron : MonoBehaviour
 {
     public void Death()
     {
-        BugsSpawner spawner = FindObjectOfType<BugsSpawner>();
-        spawner.HiveNeuronDestroyed(gameObject);
+        FindObjectOfType<BugsSpawner>().HiveNeuronDestroyed(gameObject);
         FindObjectOfType<Minimap>().RemoveStaticEnemieMark(gameObject);
         Instantiate(Resources.Load<GameObject>("Enemies/DeadHiveNeuron"), transform.position, Quaternion.identity);
         // Destroyed last, so the spawner and minimap still receive a live reference.

@@ -14,15 +14,13 @@ public class SpawnedGroupOfBugs : MonoBehaviour {
 		for (int i = 0; i < bugs; i++) {
 			// Reseeds Unity's global Random from the clock plus the index, which also affects
 			// other Random users.
-			System.DateTime date = System.DateTime.Now;
-			Random.InitState (date.Millisecond+i);
+			Random.InitState (System.DateTime.Now.Millisecond+i);
 			time += Random.Range (0.1f, 0.2f);
 			Invoke (StringsHolder.spawnOneBug, time);
 		}
 		if (armoredBugs > 0) {
 			for (int i = 0; i < armoredBugs; i++) {
-				System.DateTime date = System.DateTime.Now;
-				Random.InitState (date.Millisecond+i);
+				Random.InitState (System.DateTime.Now.Millisecond+i);
 				time += Random.Range (0.1f, 0.2f);
 				Invoke (StringsHolder.spawnOneArmoredBug, time);
 			}

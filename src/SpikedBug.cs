@@ -109,13 +109,11 @@ public class SpikedBug : MonoBehaviour {
 		movingToTarget = false;
 		float offset = 0;
 		float offsetForward = 0;
-		System.DateTime date = System.DateTime.Now;
-		Random.InitState (date.Millisecond);
+		Random.InitState (System.DateTime.Now.Millisecond);
 		// Already detouring: go 3 units forward with up to 0.4 sideways jitter.
 		if (goingAroundObstacle) {
 			offset = Random.Range (-0.4f, 0.4f);
-			System.DateTime date2 = System.DateTime.Now;
-			Random.InitState (date2.Millisecond + 1);
+			Random.InitState (System.DateTime.Now.Millisecond + 1);
 			offsetForward = 3f;
 		} else {
 			// First detour: Range(-0.5,1.5) rounded picks index 0 or 1, so 1.5 units right or
@@ -135,8 +133,8 @@ public class SpikedBug : MonoBehaviour {
 		goingAroundMate = true;
 		selfContact.goingAroundMate = true;
 		timeSpentGoingAround = 0;
-		var p = Quaternion.Euler(0,0,90)* (target.position - transform.position).normalized * 2f; 
-		goAroundTarget = p + transform.position;
+		var sidestep = Quaternion.Euler(0,0,90)* (target.position - transform.position).normalized * 2f; 
+		goAroundTarget = sidestep + transform.position;
 	}
 	/// <summary>
 	/// Does nothing while already moving, so animation and sound are not restarted every call.
@@ -285,10 +283,10 @@ public class SpikedBug : MonoBehaviour {
 	void InitSpikes(){
 
 		for (int i = 0; i < spikesPoolCount; i++) {
-			GameObject gameObj = Instantiate (Resources.Load <GameObject>("Spike"), Vector3.zero, Quaternion.identity);
-			spikesPool.Add (gameObj);
-			gameObj.GetComponent<Spike> ().spikedBug = this;
-			gameObj.SetActive (false);
+			GameObject spike = Instantiate (Resources.Load <GameObject>("Spike"), Vector3.zero, Quaternion.identity);
+			spikesPool.Add (spike);
+			spike.GetComponent<Spike> ().spikedBug = this;
+			spike.SetActive (false);
 		}
 	}
 	public void ReturnSpike(GameObject spike){
