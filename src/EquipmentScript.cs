@@ -9,8 +9,8 @@ public class EquipmentScript : MonoBehaviour {
     /// <summary>
     /// The flag selects the primary slot when true and the secondary slot otherwise.
     /// </summary>
-    public void Equip(bool weapon, string name) {
-        if(weapon) {
+    public void Equip(bool primary, string name) {
+        if(primary) {
             equippedWeapon = name;
             // The icon sprite must exist in Resources as the weapon name followed by Icon.
             GameObject.Find("EquippedWeaponIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>(name + "Icon");

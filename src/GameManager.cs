@@ -69,9 +69,9 @@ public class GameManager : MonoBehaviour {
         player = GameObject.Find("Player");
 
         if (SceneManager.GetActiveScene().name == "WorkScene") {
-            Quaternion qua = new Quaternion();
-            qua.eulerAngles = new Vector3(UnityEngine.Random.Range(0.0f, 360.0f), -90, -90);
-            GameObject.Find("DustStormMobile").transform.rotation = qua;
+            Quaternion stormRotation = new Quaternion();
+            stormRotation.eulerAngles = new Vector3(UnityEngine.Random.Range(0.0f, 360.0f), -90, -90);
+            GameObject.Find("DustStormMobile").transform.rotation = stormRotation;
             uimanager = GameObject.Find("UIManager").GetComponent<UIManager>();
 
             levelGenerator = GameObject.Find("LevelGenerator").GetComponent<LevelGenerator>();
@@ -87,9 +87,9 @@ public class GameManager : MonoBehaviour {
         } else if (SceneManager.GetActiveScene().name == "MapScene") {
             FindObjectOfType<MusicScript>().TurnMusicOn(FindObjectOfType<Settings>().musicVolume, Resources.Load<AudioClip>("BackgroundMusic/1"));
 
-            Quaternion qua = new Quaternion();
-            qua.eulerAngles = new Vector3(UnityEngine.Random.Range(0.0f, 360.0f), -90, -90);
-            GameObject.Find("DustStormMobile").transform.rotation = qua;
+            Quaternion stormRotation = new Quaternion();
+            stormRotation.eulerAngles = new Vector3(UnityEngine.Random.Range(0.0f, 360.0f), -90, -90);
+            GameObject.Find("DustStormMobile").transform.rotation = stormRotation;
 
             heightsGenerator = GameObject.Find("MapManager").GetComponent<HeightsGenerator>();
             mapManager = FindObjectOfType<MapManager>();
@@ -199,9 +199,7 @@ public class GameManager : MonoBehaviour {
         GameObject.Find("CameraHolder").GetComponent<CameraFollow>().target = GameObject.Find("cameraPoint").transform;
 
         if (enteringChunk.bugsThreatLevel > 0) {
-            DroneControl drone = FindObjectOfType<DroneControl>();
-
-            drone.InitialiseWeapons(equipmentScript.equippedWeapon, equipmentScript.equippedSecondaryWeapon);
+            FindObjectOfType<DroneControl>().InitialiseWeapons(equipmentScript.equippedWeapon, equipmentScript.equippedSecondaryWeapon);
             FindObjectOfType<PlayerHealth>().Setup(difficulty);
 
             levelGenerator.GetComponent<BugsSpawner>().player = GameObject.Find("Player").transform;
@@ -244,14 +242,14 @@ public class GameManager : MonoBehaviour {
             // camera follows a new empty point at the origin.
             GameObject.Find("Player").SetActive(false);
 
-            GameObject startChunk = new GameObject("cameraPoint");
-            FindObjectOfType<Minimap>().Initialize(startChunk.transform);
+            GameObject cameraPoint = new GameObject("cameraPoint");
+            FindObjectOfType<Minimap>().Initialize(cameraPoint.transform);
             uimanager.ShowMinimap();
 
-            startChunk.transform.position = Vector3.zero;
+            cameraPoint.transform.position = Vector3.zero;
             GameObject.Find("Camera").transform.position = Vector3.zero;
             GameObject.Find("Camera").GetComponent<Camera>().orthographicSize = 7;
-            GameObject.Find("Camera").GetComponentInParent<CameraFollow>().target = startChunk.transform;
+            GameObject.Find("Camera").GetComponentInParent<CameraFollow>().target = cameraPoint.transform;
 
             gameObject.AddComponent<MissionResults>().build = true;
 
@@ -265,7 +263,7 @@ public class GameManager : MonoBehaviour {
             uimanager.building = build.GetComponent<Animator>(); //the ui manager is used for buttons here.
 
             BlueprintMovePanel panel = FindObjectOfType<BlueprintMovePanel>();
-            panel.cameraPoint = startChunk.transform;
+            panel.cameraPoint = cameraPoint.transform;
             
             BuildingCosts costsScript = (Instantiate(Resources.Load<GameObject>("BuildingCosts"))).GetComponent<BuildingCosts>();
 
@@ -323,8 +321,7 @@ public class GameManager : MonoBehaviour {
         // Old saves are deleted first so that no stale chunk data is loaded during the new game.
         saveSystem.DeleteSaves();
 
-        MainMenuManager mainMenu = GameObject.Find("MainMenuManager").GetComponent<MainMenuManager>();
-        mainMenu.OpenLoading();
+        GameObject.Find("MainMenuManager").GetComponent<MainMenuManager>().OpenLoading();
 
         // A new game starts on the work scene with the landing mission, not on the map.
         Invoke("LoadWorkScene", 1f);
@@ -334,8 +331,7 @@ public class GameManager : MonoBehaviour {
         newGame = false;
         continueGame = true;
 
-        MainMenuManager mainMenu = GameObject.Find("MainMenuManager").GetComponent<MainMenuManager>();
-        mainMenu.OpenLoading();
+        GameObject.Find("MainMenuManager").GetComponent<MainMenuManager>().OpenLoading();
 
         Invoke("LoadMapScene", 1f);
     }
@@ -421,20 +417,20 @@ public class GameManager : MonoBehaviour {
 
         levelGenerator.LandingZone();
 
-        GameObject build = Instantiate(Resources.Load<GameObject>("Screens/LandShipScreen"), 
+        GameObject landShipScreen = Instantiate(Resources.Load<GameObject>("Screens/LandShipScreen"), 
             Vector3.zero, 
             Quaternion.identity, 
             GameObject.Find("Canvas").GetComponent<Transform>());
-        build.name = "LandShipScreen";
-        build.transform.SetAsFirstSibling();
-        build.GetComponent<RectTransform>().localPosition = Vector3.zero;
+        landShipScreen.name = "LandShipScreen";
+        landShipScreen.transform.SetAsFirstSibling();
+        landShipScreen.GetComponent<RectTransform>().localPosition = Vector3.zero;
         
         LandShipScript script = gameObject.AddComponent<LandShipScript>();
-        script.anim = build.GetComponent<Animator>();
+        script.anim = landShipScreen.GetComponent<Animator>();
 
-        Quaternion qua = new Quaternion();
-        qua.eulerAngles = new Vector3(UnityEngine.Random.Range(0.0f, 360.0f), -90, -90);
-        GameObject.Find("DustStormMobile").transform.rotation = qua;
+        Quaternion stormRotation = new Quaternion();
+        stormRotation.eulerAngles = new Vector3(UnityEngine.Random.Range(0.0f, 360.0f), -90, -90);
+        GameObject.Find("DustStormMobile").transform.rotation = stormRotation;
 
         // A coordinate set far outside the map, so that nothing matches it before the player
         // enters a chunk.
@@ -448,9 +444,8 @@ public class GameManager : MonoBehaviour {
         GetComponent<Tutorial>().Invoke("ShowMapOverallTutorial", 1.7f);
         GetComponent<Tutorial>().Invoke("ShowMap2OverallTutorial", 1.8f);
 
-        DateTime c = DateTime.Now;
         // Seeds the new map from the clock so that every new game gets a different map.
-        UnityEngine.Random.InitState(c.Millisecond);
+        UnityEngine.Random.InitState(DateTime.Now.Millisecond);
         heightsGenerator.manager = this;
         FindObjectOfType<MapControlPanel>().SetMapSize(2);
 
@@ -513,8 +508,7 @@ public class GameManager : MonoBehaviour {
     public void GoToMainMenu() {
         returnToMenu = true;
 
-        Scene currentScene = SceneManager.GetActiveScene();
-        if (currentScene.name == "WorkScene") {
+        if (SceneManager.GetActiveScene().name == "WorkScene") {
             uimanager.StartLoading();
         } else if (SceneManager.GetActiveScene().name == "MapScene") {
             mapUIManager.StartLoading();
@@ -665,22 +659,22 @@ public class GameManager : MonoBehaviour {
     public void SaveEnteringChunk() {
         // The selected map chunk is destroyed with the map scene, so its values are copied into a
         // Chunk on this persistent object.
-        Chunk originalChunk = new Chunk();
-        mapManager.selectedChunk.GetComponent<Chunk>().MakeCopy(originalChunk);
+        Chunk chunkCopy = new Chunk();
+        mapManager.selectedChunk.GetComponent<Chunk>().MakeCopy(chunkCopy);
 
         enteringChunk = gameObject.AddComponent<Chunk>();
-        enteringChunk.rockAreasAverageSize = originalChunk.rockAreasAverageSize;
-        enteringChunk.rocksAmount = originalChunk.rocksAmount;
-        enteringChunk.bugsThreatLevel = originalChunk.bugsThreatLevel;
-        enteringChunk.outpost = originalChunk.outpost;
-        enteringChunk.landingZone = originalChunk.landingZone;
-        enteringChunk.underAttack = originalChunk.underAttack;
-        enteringChunk.visited = originalChunk.visited;
-        enteringChunk.metalsAmount = originalChunk.metalsAmount;
+        enteringChunk.rockAreasAverageSize = chunkCopy.rockAreasAverageSize;
+        enteringChunk.rocksAmount = chunkCopy.rocksAmount;
+        enteringChunk.bugsThreatLevel = chunkCopy.bugsThreatLevel;
+        enteringChunk.outpost = chunkCopy.outpost;
+        enteringChunk.landingZone = chunkCopy.landingZone;
+        enteringChunk.underAttack = chunkCopy.underAttack;
+        enteringChunk.visited = chunkCopy.visited;
+        enteringChunk.metalsAmount = chunkCopy.metalsAmount;
 
         // Only chunks with a swarm have an attack direction; otherwise the previous value is kept.
-        if (originalChunk.bugsSwarm) {
-            attackDirection = originalChunk.bugsSwarm.attackDirection;
+        if (chunkCopy.bugsSwarm) {
+            attackDirection = chunkCopy.bugsSwarm.attackDirection;
         }
 
         enteredChunkCoordinates = mapManager.selectedChunk.transform.position;

@@ -28,28 +28,27 @@ public class HiveOnMap : MonoBehaviour
     }
     public void SpawnSwarm()
     {
-        GameObject newSwarm = Instantiate(Resources.Load<GameObject>("Enemies/BugsSwarm"), transform.position, Quaternion.identity);
-        BugsSwarm swarmComponent = newSwarm.GetComponent<BugsSwarm>();
-        int creatureCount = 1;
+        BugsSwarm swarmComponent = Instantiate(Resources.Load<GameObject>("Enemies/BugsSwarm"), transform.position, Quaternion.identity).GetComponent<BugsSwarm>();
+        int threatLevel = 1;
         // Swarm size by age: up to 14 gives 1, 15–23 gives 2, 24–29 gives 3, 30–41 gives 4, and 42
         // and above gives 5.
         if (age > 14 && age <= 23)
         {
-            creatureCount = 2;
+            threatLevel = 2;
         }
         else if (age > 23 && age <= 29)
         {
-            creatureCount = 3;
+            threatLevel = 3;
         }
         else if (age > 29 && age <= 41)
         {
-            creatureCount = 4;
+            threatLevel = 4;
         }
         else if (age > 41)
         {
-            creatureCount = 5;
+            threatLevel = 5;
         }
-        swarmComponent.Initialize(FindClosestPlayerChunk(transform.position), creatureCount, transform.position);
+        swarmComponent.Initialize(FindClosestPlayerChunk(transform.position), threatLevel, transform.position);
         swarmComponent.mapManager = FindObjectOfType<MapManager>();
         // Requires a Chunk on an ancestor. The chunk keeps only the latest swarm.
         GetComponentInParent<Chunk>().bugsSwarm = swarmComponent;

@@ -15,7 +15,7 @@ public class MainMenuManager : MonoBehaviour
     /// Remembers which main-menu variant Start chose, so close and open toggle the same animator
     /// bool.
     /// </summary>
-    bool save;
+    bool hasSave;
     private int difficulty;
     // Start is called before the first frame update
     void Start()
@@ -24,12 +24,12 @@ public class MainMenuManager : MonoBehaviour
         if (FindObjectOfType<SaveSystem>().CheckSaves())
         {
             mainMenuAnimator.SetBool("menuWithSave", true);
-            save = true;
+            hasSave = true;
         }
         else
         {
             mainMenuAnimator.SetBool("menuWithoutSave", true);
-            save = false;
+            hasSave = false;
         }
     }
 
@@ -67,7 +67,7 @@ public class MainMenuManager : MonoBehaviour
 
     public void CloseMainMenu()
     {
-        if (save)
+        if (hasSave)
         {
             mainMenuAnimator.SetBool("menuWithSave", false);
         } else
@@ -78,7 +78,7 @@ public class MainMenuManager : MonoBehaviour
 
     public void OpenMainMenu()
     {
-        if (save)
+        if (hasSave)
         {
             mainMenuAnimator.SetBool("menuWithSave", true);
         } else

@@ -55,8 +55,7 @@ public class MapManager : MonoBehaviour
         chunkscript.bugsThreatLevel = 1;
         chunkscript.bugsThreatImage = Instantiate(Resources.Load<GameObject>("ThreatLevels/ThreatLevel1"), chunk.transform);
         chunkscript.bugsThreatImage.transform.localPosition = Vector3.zero;
-        GameObject enemiesonchunk = Instantiate(Resources.Load<GameObject>("OnChunkObjects/RocksOnChunk2"), chunk.transform);
-        enemiesonchunk.transform.localPosition = Vector3.zero;
+        Instantiate(Resources.Load<GameObject>("OnChunkObjects/RocksOnChunk2"), chunk.transform).transform.localPosition = Vector3.zero;
 
         chunks.Add(chunkPos, chunk);
         chunksScripts.Add(chunkPos, chunkscript);
@@ -70,8 +69,7 @@ public class MapManager : MonoBehaviour
         chunkscript.bugsThreatLevel = 2;
         chunkscript.bugsThreatImage = Instantiate(Resources.Load<GameObject>("ThreatLevels/ThreatLevel2"), chunk.transform);
         chunkscript.bugsThreatImage.transform.localPosition = Vector3.zero;
-        GameObject enemiesonchunk2 = Instantiate(Resources.Load<GameObject>("OnChunkObjects/RocksOnChunk1"), chunk.transform);
-        enemiesonchunk2.transform.localPosition = Vector3.zero;
+        Instantiate(Resources.Load<GameObject>("OnChunkObjects/RocksOnChunk1"), chunk.transform).transform.localPosition = Vector3.zero;
 
         chunks.Add(chunkPos, chunk);
         chunksScripts.Add(chunkPos, chunkscript);
@@ -85,8 +83,7 @@ public class MapManager : MonoBehaviour
         chunkscript.bugsThreatLevel = 3;
         chunkscript.bugsThreatImage = Instantiate(Resources.Load<GameObject>("ThreatLevels/ThreatLevel3"), chunk.transform);
         chunkscript.bugsThreatImage.transform.localPosition = Vector3.zero;
-        GameObject enemiesonchunk3 = Instantiate(Resources.Load<GameObject>("OnChunkObjects/RocksOnChunk1"), chunk.transform);
-        enemiesonchunk3.transform.localPosition = Vector3.zero;
+        Instantiate(Resources.Load<GameObject>("OnChunkObjects/RocksOnChunk1"), chunk.transform).transform.localPosition = Vector3.zero;
         chunks.Add(chunkPos, chunk);
         chunksScripts.Add(chunkPos, chunkscript);
 

@@ -59,11 +59,7 @@ public class OldSaveSystem : MonoBehaviour
 
         if (File.Exists(path + "/MapSave.xml"))
         {
-            string xmlContent = File.ReadAllText(path + "/MapSave.xml");
-
-            XDocument doc = XDocument.Parse(xmlContent);
-
-            XElement save = doc.Element("save");
+            XElement save = XDocument.Parse(File.ReadAllText(path + "/MapSave.xml")).Element("save");
             foreach(var mapchunk in save.Elements("mapChunk"))
             {
                 MapChunk chunk = new MapChunk();

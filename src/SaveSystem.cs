@@ -104,10 +104,10 @@ public class SaveSystem : MonoBehaviour {
             XAttribute x = new XAttribute("x", hive.transform.position.x.ToString());
             XAttribute y = new XAttribute("y", hive.transform.position.y.ToString());
             XAttribute age = new XAttribute("age", hive.age.ToString());
-            XAttribute decay = new XAttribute("daysToSwarm", hive.daysToSwarm.ToString());
+            XAttribute daysToSwarm = new XAttribute("daysToSwarm", hive.daysToSwarm.ToString());
             // The hive position must match a chunk position exactly, because LoadGame parents each
             // hive through map.chunks[position].
-            XElement hiveOnMapXML = new XElement("hiveOnMap", x, y, age, decay);
+            XElement hiveOnMapXML = new XElement("hiveOnMap", x, y, age, daysToSwarm);
             hivesOnMapXML.Add(hiveOnMapXML);
         }
         save.Add(hivesOnMapXML);
@@ -209,24 +209,15 @@ public class SaveSystem : MonoBehaviour {
                 // Only the saved fields below are restored onto it.
                 var chunk = Instantiate(Resources.Load<GameObject>("SandChunk"), new Vector3(x, y, 0f), Quaternion.identity, map.transform).GetComponent<Chunk>();
 
-                int rocksAmount = int.Parse(chunkXML.Attribute("rocksAmount").Value);
-                chunk.rocksAmount = rocksAmount;
-                float rockAreaAverageSize = float.Parse(chunkXML.Attribute("rockAreasAverageSize").Value);
-                chunk.rockAreasAverageSize = rockAreaAverageSize;
-                int bugsThreatLevel = int.Parse(chunkXML.Attribute("bugsThreatLevel").Value);
-                chunk.bugsThreatLevel = bugsThreatLevel;
-                int neuronsAmount = int.Parse(chunkXML.Attribute("neuronsAmount").Value);
-                chunk.neuronsAmount = neuronsAmount;
-                int hivesAmount = int.Parse(chunkXML.Attribute("hivesAmount").Value);
-                chunk.hivesAmount = hivesAmount;
-                int metalsAmount = int.Parse(chunkXML.Attribute("metalsAmount").Value);
-                chunk.metalsAmount = metalsAmount;
-                bool landingZone = bool.Parse(chunkXML.Attribute("landingZone").Value);
-                chunk.landingZone = landingZone;
-                bool outpost = bool.Parse(chunkXML.Attribute("outpost").Value);
-                chunk.outpost = outpost;
-                bool visited = bool.Parse(chunkXML.Attribute("visited").Value);
-                chunk.visited = visited;
+                chunk.rocksAmount = int.Parse(chunkXML.Attribute("rocksAmount").Value);
+                chunk.rockAreasAverageSize = float.Parse(chunkXML.Attribute("rockAreasAverageSize").Value);
+                chunk.bugsThreatLevel = int.Parse(chunkXML.Attribute("bugsThreatLevel").Value);
+                chunk.neuronsAmount = int.Parse(chunkXML.Attribute("neuronsAmount").Value);
+                chunk.hivesAmount = int.Parse(chunkXML.Attribute("hivesAmount").Value);
+                chunk.metalsAmount = int.Parse(chunkXML.Attribute("metalsAmount").Value);
+                chunk.landingZone = bool.Parse(chunkXML.Attribute("landingZone").Value);
+                chunk.outpost = bool.Parse(chunkXML.Attribute("outpost").Value);
+                chunk.visited = bool.Parse(chunkXML.Attribute("visited").Value);
 
                 // A chunk with metal shows the metals source marker, and any rock amount is
                 // ignored for display. Otherwise the rock prefab is picked in bands: 0–5 gives
@@ -288,8 +279,7 @@ public class SaveSystem : MonoBehaviour {
             gameProgress.armoredBugsKilled = int.Parse(save.Element("gameProgress").Attribute("killedArmoredBugs").Value);
             gameProgress.samplesCollected = int.Parse(save.Element("gameProgress").Attribute("samplesCollected").Value);
 
-            int dif = int.Parse(save.Element("game").Attribute("difficulty").Value);
-            manager.difficulty = dif;
+            manager.difficulty = int.Parse(save.Element("game").Attribute("difficulty").Value);
 
             //hives map
             foreach (XElement hiveOnMapXML in save.Element("hivesOnMap").Elements("hiveOnMap")) {
@@ -363,8 +353,7 @@ public class SaveSystem : MonoBehaviour {
             }
 
             //player resources
-            int mapSize = int.Parse(save.Element("mapSize").Value);
-            FindObjectOfType<MapControlPanel>().mapSize = mapSize;
+            FindObjectOfType<MapControlPanel>().mapSize = int.Parse(save.Element("mapSize").Value);
             manager.metalsReserve = int.Parse(save.Element("resources").Attribute("metalsReserve").Value);
             manager.samplesReserve = int.Parse(save.Element("resources").Attribute("samplesReserve").Value);
             manager.scienceReserve = int.Parse(save.Element("resources").Attribute("scienceReserve").Value);
@@ -488,18 +477,18 @@ public class SaveSystem : MonoBehaviour {
         // and the building and energy tutorial flags, and everything else in it is left as it was. This
         // step reads Save.xml, so that file must already exist.
         if (gameObject.GetComponent<MissionResults>().build == true) {
-            XElement save2 = XDocument.Parse(File.ReadAllText(path + "/Save.xml")).Element("save");
+            XElement mainSave = XDocument.Parse(File.ReadAllText(path + "/Save.xml")).Element("save");
             File.Delete(path + "/Save.xml");
 
-            save2.Element("resources").Attribute("metalsReserve").SetValue(manager.metalsReserve.ToString());
+            mainSave.Element("resources").Attribute("metalsReserve").SetValue(manager.metalsReserve.ToString());
 
             // The Tutorial is read from the manager's GameObject here, while SaveGame finds it
             // with FindObjectOfType.
             var tutorial = manager.gameObject.GetComponent<Tutorial>();
-            save2.Element("tutorial").Attribute("building").SetValue(tutorial.building.ToString());
-            save2.Element("tutorial").Attribute("building2").SetValue(tutorial.building2.ToString());
-            save2.Element("tutorial").Attribute("energy").SetValue(tutorial.energy.ToString());
-            File.WriteAllText(path + "/Save.xml", save2.ToString());
+            mainSave.Element("tutorial").Attribute("building").SetValue(tutorial.building.ToString());
+            mainSave.Element("tutorial").Attribute("building2").SetValue(tutorial.building2.ToString());
+            mainSave.Element("tutorial").Attribute("energy").SetValue(tutorial.energy.ToString());
+            File.WriteAllText(path + "/Save.xml", mainSave.ToString());
         }
 
         print("chunk saved");
@@ -555,13 +544,13 @@ public class SaveSystem : MonoBehaviour {
             }
 
             XElement flatRocksXML = save.Element("flatRocks");
-            foreach (XElement playerStructure in flatRocksXML.Elements("flatRock")) {
-                string name = playerStructure.Attribute("name").Value;
-                float x = float.Parse(playerStructure.Attribute("x").Value);
-                float y = float.Parse(playerStructure.Attribute("y").Value);
+            foreach (XElement flatRock in flatRocksXML.Elements("flatRock")) {
+                string name = flatRock.Attribute("name").Value;
+                float x = float.Parse(flatRock.Attribute("x").Value);
+                float y = float.Parse(flatRock.Attribute("y").Value);
 
-                var playerStructureObject = Instantiate(Resources.Load<GameObject>(name), new Vector3(x, y, 0f), Quaternion.identity);
-                playerStructureObject.name = name;
+                var flatRockObject = Instantiate(Resources.Load<GameObject>(name), new Vector3(x, y, 0f), Quaternion.identity);
+                flatRockObject.name = name;
             }
 
         }

@@ -5,11 +5,11 @@ public class StartingObjective : MonoBehaviour {
 	public float timeBetweenLetters;
 	public Animator anim;
 	public Text targetText;
-	private int i = 0;
+	private int letterIndex = 0;
 	/// <summary>
 	/// Trailing spaces make the typing pause at line ends.
 	/// </summary>
-	private string printedText = "location:     \r\n" +
+	private string textToPrint = "location:     \r\n" +
 		"approaching target planet     \r\n" +
 		"invoke scan:     \r\n" +
 		"alien organism signatures detected      \r\n" +
@@ -25,12 +25,12 @@ public class StartingObjective : MonoBehaviour {
 		InvokeRepeating ("PrintLetter", 2f, timeBetweenLetters);
 	}
 	public void PrintLetter () {
-		printingText += printedText [i];
+		printingText += textToPrint [letterIndex];
 		targetText.text = printingText;
-		i++;
+		letterIndex++;
 		// After the last character: stop, play the exit animation and remove the object a second
 		// later.
-		if (i == printedText.Length) {
+		if (letterIndex == textToPrint.Length) {
 			CancelInvoke ();
 			anim.SetTrigger ("trigger");
 			Destroy (gameObject, 1);
