@@ -163,6 +163,6 @@ public class BuildingScript : MonoBehaviour
         powerManagement = FindObjectOfType<PowerManagement>();
         powerManagement.CalculatePowerForBuilding();
         powerText = GameObject.Find("PowerText").GetComponent<Text>();
-        powerText.text = powerText.text = powerManagement.powerDefenceAvialable + "(" + powerManagement.powerAvialable + ")"; ;
+        powerText.text = powerManagement.powerDefenceAvialable + "(" + powerManagement.powerAvialable + ")";
     }
 }

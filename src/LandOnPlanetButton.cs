@@ -8,7 +8,6 @@ public class LandOnPlanetButton : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void OnPointerClick(PointerEventData eventData)
     {
-        LandShipScript landShipScript = FindObjectOfType<LandShipScript>();
-        landShipScript.StartLandingShip();
+        FindObjectOfType<LandShipScript>().StartLandingShip();
     }
 }

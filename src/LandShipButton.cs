@@ -8,7 +8,6 @@ public class LandShipButton : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void OnPointerClick(PointerEventData eventData)
     {
-        LandShipScript landShipScript = FindObjectOfType<LandShipScript>();
-        landShipScript.LandShipInPosition();
+        FindObjectOfType<LandShipScript>().LandShipInPosition();
     }
 }

@@ -203,46 +203,46 @@ public class LevelGenerator : MonoBehaviour
             randomPoints.Add(point);
         }
 
-        int maxz1 = 0;
+        int maxZIndex = 0;
         for (int i = 0; i < 4; i++)
         {
             Vector3 point = randomPoints[i];
             // The points come from a circle centred on a Vector3; if RandomPointOnCircle keeps z
             // constant, every comparison is equal and index 0 wins.
-            if (point.z > randomPoints[maxz1].z)
+            if (point.z > randomPoints[maxZIndex].z)
             {
-                maxz1 = i;
+                maxZIndex = i;
             }
         }
 
-        areaPoints.Add(randomPoints[maxz1]);
-        randomPoints.Remove(randomPoints[maxz1]);
+        areaPoints.Add(randomPoints[maxZIndex]);
+        randomPoints.Remove(randomPoints[maxZIndex]);
 
-        int maxx1 = 0;
+        int maxXIndex = 0;
         for (int i = 0; i < 3; i++)
         {
             Vector3 point = randomPoints[i];
-            if (point.x > randomPoints[maxx1].x)
+            if (point.x > randomPoints[maxXIndex].x)
             {
-                maxx1 = i;
+                maxXIndex = i;
             }
         }
 
-        areaPoints.Add(randomPoints[maxx1]);
-        randomPoints.Remove(randomPoints[maxx1]);
+        areaPoints.Add(randomPoints[maxXIndex]);
+        randomPoints.Remove(randomPoints[maxXIndex]);
 
-        int minz1 = 0;
+        int minZIndex = 0;
         for (int i = 0; i < 2; i++)
         {
             Vector3 point = randomPoints[i];
-            if (point.z < randomPoints[minz1].z)
+            if (point.z < randomPoints[minZIndex].z)
             {
-                minz1 = i;
+                minZIndex = i;
             }
         }
 
-        areaPoints.Add(randomPoints[minz1]);
-        randomPoints.Remove(randomPoints[minz1]);
+        areaPoints.Add(randomPoints[minZIndex]);
+        randomPoints.Remove(randomPoints[minZIndex]);
 
         areaPoints.Add(randomPoints[0]);
         randomPoints.Clear();
@@ -421,8 +421,8 @@ public class LevelGenerator : MonoBehaviour
     /// </summary>
     public void PickPointForMetalsSource()
     {
-        int area = Mathf.RoundToInt(levelSize*0.5f);
-        Vector3 point = RandomGenerator.RoundVector3(RandomGenerator.RandomPointInSquare(area, area));
+        int halfLevelSize = Mathf.RoundToInt(levelSize*0.5f);
+        Vector3 point = RandomGenerator.RoundVector3(RandomGenerator.RandomPointInSquare(halfLevelSize, halfLevelSize));
 
         if (Physics2D.OverlapCircle(new Vector2(point.x, point.y), 3f) == null)
         {
@@ -486,8 +486,8 @@ public class LevelGenerator : MonoBehaviour
                 PlaceSingleFlatRock();
             } else
             {
-                GameObject frock = Instantiate(Resources.Load<GameObject>("FlatRock" + flatRocksCount.ToString()), point, Quaternion.identity);
-                frock.name = frock.name.Replace("(Clone)", string.Empty);
+                GameObject flatRock = Instantiate(Resources.Load<GameObject>("FlatRock" + flatRocksCount.ToString()), point, Quaternion.identity);
+                flatRock.name = flatRock.name.Replace("(Clone)", string.Empty);
                 if (flatRocksCount == 5)
                 {
                     flatRocksCount = 1;
@@ -499,11 +499,11 @@ public class LevelGenerator : MonoBehaviour
                 seed++;
 
                 float scale = Random.Range(1f, 1.5f);
-                frock.transform.localScale *= scale;
+                flatRock.transform.localScale *= scale;
 
-                CircleCollider2D frockCollider = frock.AddComponent<CircleCollider2D>();
-                frockCollider.radius = 1.2f;
-                flatRocks.Add(frockCollider);
+                CircleCollider2D flatRockCollider = flatRock.AddComponent<CircleCollider2D>();
+                flatRockCollider.radius = 1.2f;
+                flatRocks.Add(flatRockCollider);
             }
         }
     }

@@ -87,8 +87,7 @@ public class PlayerObjectHealth : MonoBehaviour {
 
     void Explode() {
         for (int i = 0; i < explosionsAmount; i++) {
-            int rand = RandomGenerator.RandomInt(0, 1);
-            if (rand == 0) {
+            if (RandomGenerator.RandomInt(0, 1) == 0) {
                 Invoke("SpawnSmallExplosion", UnityEngine.Random.Range(0.5f, 1.0f));
             }
             else {

@@ -13,11 +13,7 @@ public class RandomGenerator
     /// </summary>
     public static int RandomInt(int min, int max)
     {
-        int rndInt = 0;
-        
-        rndInt = Mathf.Clamp(Mathf.RoundToInt(Random.Range(min - 0.5f, max + 0.5f)), min, max);
-
-        return rndInt;
+        return Mathf.Clamp(Mathf.RoundToInt(Random.Range(min - 0.5f, max + 0.5f)), min, max);
     }
 
     public static Quaternion RandomZRotation()
@@ -54,9 +50,7 @@ public class RandomGenerator
     public static Vector3 RandomPointOnCircle(float radius)
     {
         Vector2 point = Random.insideUnitCircle;
-        Vector3 pointVec = new Vector3(point.x, point.y, 0);
-
-        randomPoint = pointVec.normalized * radius;
+        randomPoint = new Vector3(point.x, point.y, 0).normalized * radius;
 
         return randomPoint;
     }
@@ -83,9 +77,7 @@ public class RandomGenerator
 
     public static Vector3 RandomPointInSquare(float sizeX, float sizeY)
     {
-        Vector3 point = new Vector3(Random.Range(-sizeX, sizeX), Random.Range(-sizeY, sizeY), 0);
-
-        return point;
+        return new Vector3(Random.Range(-sizeX, sizeX), Random.Range(-sizeY, sizeY), 0);
     }
 
     /// <summary>
@@ -93,20 +85,20 @@ public class RandomGenerator
     /// </summary>
     public static int RandomPlusMinus() {
 
-        int posit = 0;
+        int sign = 0;
 
-        float math = Random.Range(-1f, 1f);
+        float roll = Random.Range(-1f, 1f);
 
-        if (math >= 0f)
+        if (roll >= 0f)
         {
-            posit = 1;
+            sign = 1;
         }
         else 
         {
-            posit = -1;
+            sign = -1;
         }
 
-        return posit;
+        return sign;
     
     }
 

@@ -77,16 +77,16 @@ public class TurretWeapon : MonoBehaviour
         {
             // Loads the prefab named turretName plus "Shot" from Resources, e.g. "LaserShot"; a
             // missing prefab fails here.
-            GameObject g = Instantiate(Resources.Load<GameObject>(turretName + "Shot"), Vector3.zero, Quaternion.identity);
-            TurretShot shot = g.GetComponent<TurretShot>();
+            GameObject shotObject = Instantiate(Resources.Load<GameObject>(turretName + "Shot"), Vector3.zero, Quaternion.identity);
+            TurretShot shot = shotObject.GetComponent<TurretShot>();
             shot.minDamage = this.minDamage;
             shot.maxDamage = this.maxDamage;
             shot.projectileLifetime = projectileLifetime;
             shot.projectileVelocity = projectileVelocity;
-            shotsPool.Add(g);
+            shotsPool.Add(shotObject);
 
             shot.weapon = this;
-            g.SetActive(false);
+            shotObject.SetActive(false);
         }
     }
 
