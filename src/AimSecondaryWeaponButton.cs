@@ -32,9 +32,9 @@ public class AimSecondaryWeaponButton : MonoBehaviour
         image.color = Color.white;
     }
 
-    public void Setup(bool a, float reloadTime, string weaponName)
+    public void Setup(bool aimToFire, float reloadTime, string weaponName)
     {
-        aim = a;
+        aim = aimToFire;
         // The reload animation's speed is scaled so one loop lasts reloadTime seconds; a zero
         // reloadTime gives an infinite speed.
         anim.speed = 1 / reloadTime;

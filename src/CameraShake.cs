@@ -68,15 +68,15 @@ public class CameraShake : MonoBehaviour
     /// <summary>
     /// Adds trauma, capped at 1.
     /// </summary>
-    public void ShakeCamera(float shak)
+    public void ShakeCamera(float addedTrauma)
     {
-        if(trauma + shak > 1)
+        if(trauma + addedTrauma > 1)
         {
             trauma = 1;
         }
         else
         {
-            trauma += shak;
+            trauma += addedTrauma;
         }
     }
 }

@@ -18,7 +18,7 @@ public class DroneControl : MonoBehaviour {
 
     public AudioSource flySound;
     public ParticleSystem flyParticles;
-    private ParticleSystem.EmissionModule flyparticles;
+    private ParticleSystem.EmissionModule flyEmission;
 
     public MovePad movePad;
     private Vector2 move;
@@ -43,7 +43,7 @@ public class DroneControl : MonoBehaviour {
 
         maxSpeed = maxSpeedForward;
         aimJoystick.gameObject.SetActive(true);
-        flyparticles = flyParticles.emission;
+        flyEmission = flyParticles.emission;
 
     }
 
@@ -55,13 +55,13 @@ public class DroneControl : MonoBehaviour {
                 normalizedSpeed = 0;
                 currentSpeed = 0;
                 flySound.pitch = 0.4f;
-                flyparticles.rateOverTime = 20;
+                flyEmission.rateOverTime = 20;
             } else {
                 // At full speed normalizedSpeed is 1, giving pitch 0.5 and 30 particles per
                 // second.
                 normalizedSpeed = currentSpeed / maxSpeed;
                 flySound.pitch = 0.4f + normalizedSpeed * 0.1f;
-                flyparticles.rateOverTime = 20 + Mathf.RoundToInt(normalizedSpeed * 10);
+                flyEmission.rateOverTime = 20 + Mathf.RoundToInt(normalizedSpeed * 10);
                 // Closes 15% of the gap each frame rather than per second, so acceleration depends
                 // on frame rate.
                 currentSpeed = Mathf.Lerp(currentSpeed, targetSpeed, 0.15f);
@@ -145,8 +145,8 @@ public class DroneControl : MonoBehaviour {
     /// </summary>
     public void InitialiseWeapons(string weaponName, string secondaryWeaponName) {
 
-        GameObject instantiateWeapon = Instantiate(Resources.Load<GameObject>("Weapons/" + weaponName), weaponPoint.position, Quaternion.identity, weaponPoint);
-        Weapon weapon = instantiateWeapon.GetComponentInChildren<Weapon>();
+        GameObject weaponObject = Instantiate(Resources.Load<GameObject>("Weapons/" + weaponName), weaponPoint.position, Quaternion.identity, weaponPoint);
+        Weapon weapon = weaponObject.GetComponentInChildren<Weapon>();
         Text ammoCount = GameObject.Find("AmmoCountText").GetComponent<Text>();
         weapon.ammoCount = ammoCount;
         // Starts the weapon full and shows that count at once so the UI matches before the first
@@ -154,8 +154,8 @@ public class DroneControl : MonoBehaviour {
         weapon.ammo = weapon.maxAmmo;
         ammoCount.text = weapon.maxAmmo.ToString();
 
-        GameObject secInstantiate = Instantiate(Resources.Load<GameObject>("Weapons/" + secondaryWeaponName), model.position, Quaternion.identity, model);
-        SecondaryWeapon secWeapon = secInstantiate.GetComponent<SecondaryWeapon>();
+        GameObject secondaryWeaponObject = Instantiate(Resources.Load<GameObject>("Weapons/" + secondaryWeaponName), model.position, Quaternion.identity, model);
+        SecondaryWeapon secWeapon = secondaryWeaponObject.GetComponent<SecondaryWeapon>();
 
         aimSecondaryWeaponButton.Setup(secWeapon.aimToFire, secWeapon.reloadTime, secondaryWeaponName);
         secWeapon.AssignButton(aimSecondaryWeaponButton.gameObject.GetComponent<Button>(), aimSecondaryWeaponButton.ammoCount);

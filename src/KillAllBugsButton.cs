@@ -9,8 +9,7 @@ public class KillAllBugsButton : MonoBehaviour
     public void KillAlllBugs()
     {
         BugsSpawner spawner = GameObject.Find("LevelGenerator").GetComponent<BugsSpawner>();
-        MissionResults results = FindObjectOfType<MissionResults>();
-        results.sectorCleared = true;
+        FindObjectOfType<MissionResults>().sectorCleared = true;
         spawner.neuronsCount = 0;
         spawner.samplesCollected = 1000;
         if (spawner.hive != null)

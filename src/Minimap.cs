@@ -20,8 +20,8 @@ public class Minimap : MonoBehaviour {
     public float minimapSize;
     public float minimapConstant;
 
-    public void Initialize(Transform targ) {
-        player = targ;
+    public void Initialize(Transform target) {
+        player = target;
 
         // Repeats at 0.5 s intervals, calling the method whose name StringsHolder.updateMinimap
         // holds.

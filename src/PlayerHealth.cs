@@ -76,10 +76,10 @@ public class PlayerHealth : MonoBehaviour {
         SendMessageUpwards("TakenDamage", damage, SendMessageOptions.DontRequireReceiver);
     }
 
-    public void Heal(float healAm) {
+    public void Heal(float amount) {
         // Heal amounts stack: each Healing tick adds 1 health at 1 s intervals until the pool is
         // empty, though health stops at maxHealth while the pool keeps counting down.
-        healAmount += healAm;
+        healAmount += amount;
         CancelInvoke(healing);
         Invoke(healing, 0);
     }
@@ -114,13 +114,13 @@ public class PlayerHealth : MonoBehaviour {
 
     private void Dead() {
         Instantiate(Resources.Load<GameObject>("Explosions/SmallExplosion"), transform.position, Quaternion.identity);
-        Vector3 pPos = transform.position;
+        Vector3 playerPosition = transform.position;
 
-        Collider2D[] hitColliders = Physics2D.OverlapCircleAll(new Vector2(pPos.x, pPos.y), 3, enemyLayer);
+        Collider2D[] hitColliders = Physics2D.OverlapCircleAll(new Vector2(playerPosition.x, playerPosition.y), 3, enemyLayer);
         for (int i = 0; i < hitColliders.Length; i++) {
             // Damage falls off linearly from 45 at the centre to 0 at radius 3; at 1.5 units away
             // it is 22.5.
-            hitColliders[i].gameObject.SendMessage(StringsHolder.takeDamage, Mathf.Clamp01(1 - (pPos - hitColliders[i].transform.position).magnitude / 3) * 45);
+            hitColliders[i].gameObject.SendMessage(StringsHolder.takeDamage, Mathf.Clamp01(1 - (playerPosition - hitColliders[i].transform.position).magnitude / 3) * 45);
         }
 
         FindObjectOfType<GameManager>().PlayerDied();

@@ -45,9 +45,9 @@ public class SecondaryWeapon : MonoBehaviour {
 	/// <summary>
 	/// Must be called before Start, since Start writes to ammoCount.
 	/// </summary>
-	public void AssignButton(Button but, GameObject ammoC){
-		ammoCount = ammoC.GetComponent<Text>();
-		button = but;
+	public void AssignButton(Button newButton, GameObject ammoCountObject){
+		ammoCount = ammoCountObject.GetComponent<Text>();
+		button = newButton;
 		buttonAnim = button.gameObject.GetComponent<Animator> ();
 	}
 	public void ResetAmmo(){
