@@ -18,7 +18,7 @@ public static partial class Prefabs
         Engine.RegisterPrefab("Screens/BuildScreen", () =>
         {
             Transform screen = Kit.Panel("BuildScreen", null).transform;
-            BlueprintMovePanel move = Kit.UI("BlueprintMovePanel", screen, 640, 360, 1280, 720).Add<BlueprintMovePanel>();
+            BlueprintMovePanel move = Kit.UI("BlueprintMovePanel", screen, 640, 360, Camera.ScreenWidth, Camera.ScreenHeight).Add<BlueprintMovePanel>();
             move.sensitivity = 1.2f; // about 50 pixels of drag move the blueprint one unit
             for (int i = 0; i < categories.Length; i++)
             {

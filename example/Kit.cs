@@ -30,7 +30,7 @@ public static class Kit
     {
         GameObject canvas = new GameObject(name, typeof(RectTransform));
         canvas.transform.position = new Vector3(640, 360, 0);
-        ((RectTransform)canvas.transform).sizeDelta = new Vector2(1280, 720);
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(Camera.ScreenWidth, Camera.ScreenHeight);
         canvas.AddComponent<Canvas>();
         return canvas;
     }
@@ -76,7 +76,7 @@ public static class Kit
 
     public static Animator Panel(string name, Transform parent, float x = 640, float y = 360)
     {
-        return UI(name, parent, x, y, 1280, 720).AddComponent<Animator>();
+        return UI(name, parent, x, y, Camera.ScreenWidth, Camera.ScreenHeight).AddComponent<Animator>();
     }
 
     public static CircleCollider2D Circle(GameObject go, float radius, bool trigger = false)

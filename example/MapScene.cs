@@ -21,7 +21,7 @@ public static partial class Scenes
         music.changingSpeed = 2;
 
         Transform canvas = Kit.Canvas().transform;
-        MapControlPanel control = Kit.UI("MapControlPanel", canvas, 640, 360, 1280, 720).Add<MapControlPanel>();
+        MapControlPanel control = Kit.UI("MapControlPanel", canvas, 640, 360, Camera.ScreenWidth, Camera.ScreenHeight).Add<MapControlPanel>();
         control.cameraPoint = cameraPoint;
         control.mapManager = map;
         control.mapCamera = camera;

@@ -25,7 +25,7 @@ public static partial class Scenes
         animTest.anim = animTest.gameObject.Add<Animator>();
         Kit.Button("AnimTestButton", canvas, 1180, 380, animTest.Test);
 
-        TestBattleCameraScript cameraScript = Kit.UI("TestBattleCameraPanel", canvas, 640, 360, 1280, 720).Add<TestBattleCameraScript>();
+        TestBattleCameraScript cameraScript = Kit.UI("TestBattleCameraPanel", canvas, 640, 360, Camera.ScreenWidth, Camera.ScreenHeight).Add<TestBattleCameraScript>();
         cameraScript.transform.SetAsFirstSibling();
         cameraScript.cam = GameObject.Find("Camera").GetComponent<Camera>();
         cameraScript.cameraPoint = Kit.Obj("TestBattleCameraPoint").transform;

@@ -175,7 +175,7 @@ public static partial class Prefabs
     {
         Engine.RegisterPrefab("Tutorials/" + name, () =>
         {
-            GameObject panel = Kit.UI(name, null, 640, 360, 1280, 720);
+            GameObject panel = Kit.UI(name, null, 640, 360, Camera.ScreenWidth, Camera.ScreenHeight);
             Kit.Button<PassTutorial>("PassTutorialButton", panel.transform, 640, 100, b => b.Pass);
             return panel;
         });

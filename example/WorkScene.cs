@@ -68,7 +68,7 @@ public static partial class Scenes
         secondary.icon = Kit.Image("SecondaryWeaponIcon", secondary.transform, 1000, 100, 60, 60);
         secondary.ammoCount = Kit.Text("SecondaryAmmoCountText", secondary.transform, 1000, 60).gameObject;
         drone.aimSecondaryWeaponButton = secondary;
-        SecondaryWeaponPointerPanel pointer = Kit.UI("SecondaryWeaponPointerPanel", canvas, 640, 360, 1280, 720).Add<SecondaryWeaponPointerPanel>();
+        SecondaryWeaponPointerPanel pointer = Kit.UI("SecondaryWeaponPointerPanel", canvas, 640, 360, Camera.ScreenWidth, Camera.ScreenHeight).Add<SecondaryWeaponPointerPanel>();
         pointer.player = player;
         pointer.cam = camera;
         pointer.gameObject.SetActive(false);
@@ -88,7 +88,7 @@ public static partial class Scenes
 
         Kit.Text("MetalsText", canvas, 100, 680);
         Kit.Text("PowerText", canvas, 260, 680);
-        Kit.UI("MoveShipPanel", canvas, 640, 360, 1280, 720).Add<MoveShipPanelScript>();
+        Kit.UI("MoveShipPanel", canvas, 640, 360, Camera.ScreenWidth, Camera.ScreenHeight).Add<MoveShipPanelScript>();
         StartingObjective starting = Kit.Panel("StartingObjective", canvas).gameObject.Add<StartingObjective>();
         starting.anim = starting.GetComponent<Animator>();
         starting.timeBetweenLetters = 0.02f;

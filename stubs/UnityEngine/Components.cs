@@ -78,8 +78,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        internal float rate = 10f;
-        internal float rotation;
+        internal float rateOverTime = 10f;
+        internal float startRotation;
         public bool isPlaying { get; private set; }
         public int emitted { get; private set; }
 
@@ -94,14 +94,14 @@ namespace UnityEngine
         {
             private readonly ParticleSystem system;
             internal MainModule(ParticleSystem system) { this.system = system; }
-            public MinMaxCurve startRotation { get { return system.rotation; } set { system.rotation = value.constant; } }
+            public MinMaxCurve startRotation { get { return system.startRotation; } set { system.startRotation = value.constant; } }
         }
 
         public struct EmissionModule
         {
             private readonly ParticleSystem system;
             internal EmissionModule(ParticleSystem system) { this.system = system; }
-            public MinMaxCurve rateOverTime { get { return system.rate; } set { system.rate = value.constant; } }
+            public MinMaxCurve rateOverTime { get { return system.rateOverTime; } set { system.rateOverTime = value.constant; } }
         }
 
         public struct MinMaxCurve

@@ -236,13 +236,13 @@ namespace UnityEngine
 
     public static class Application
     {
-        private static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dronegame");
+        private static string persistentPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dronegame");
 
         /// <summary>The save folder, made when first asked for, as the player makes it.</summary>
         public static string persistentDataPath
         {
-            get { Directory.CreateDirectory(dataPath); return dataPath; }
-            set { dataPath = value; }
+            get { Directory.CreateDirectory(persistentPath); return persistentPath; }
+            set { persistentPath = value; }
         }
 
         public static int targetFrameRate = -1;

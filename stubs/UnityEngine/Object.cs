@@ -413,16 +413,16 @@ namespace UnityEngine
             foreach (Component c in source.components)
             {
                 if (c.destroyed) continue;
-                Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
-                copy.Attach(cc);
-                map[c] = cc;
-                pairs.Add((c, cc));
+                Component componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+                copy.Attach(componentCopy);
+                map[c] = componentCopy;
+                pairs.Add((c, componentCopy));
             }
-            Transform t = copy.transform, st = source.transform;
-            t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
+            Transform t = copy.transform, sourceTransform = source.transform;
+            t.localPosition = sourceTransform.localPosition; t.localRotation = sourceTransform.localRotation; t.localScale = sourceTransform.localScale;
             if (parent != null) { t.parentTransform = parent; parent.children.Add(t); }
             Engine.Register(copy);
-            foreach (Transform child in st.children) CopyObjects(child.gameObject, t, map, pairs);
+            foreach (Transform child in sourceTransform.children) CopyObjects(child.gameObject, t, map, pairs);
             return copy;
         }
 
@@ -448,8 +448,8 @@ namespace UnityEngine
             {
                 Delegate result = null;
                 foreach (Delegate single in d.GetInvocationList())
-                    result = Delegate.Combine(result, single.Target is Object t && map.TryGetValue(t, out Object nt)
-                        ? Delegate.CreateDelegate(single.GetType(), nt, single.Method) : single);
+                    result = Delegate.Combine(result, single.Target is Object target && map.TryGetValue(target, out Object mappedTarget)
+                        ? Delegate.CreateDelegate(single.GetType(), mappedTarget, single.Method) : single);
                 return result;
             }
             if (value is Array arr)
