@@ -35,9 +35,9 @@ public class HeightsGenerator : MonoBehaviour
         float noise = 0;
         for (int i = 0; i < octaves; i++)
         {
-            // The offset already includes coord, and the sampling loop below adds coord again, so sampling is at
-            // 2*coord plus a seeded shift. The Calculate* passes share this, so normalisation
-            // stays consistent.
+            // The offset already includes coord, and the sampling loop below adds coord again, so
+            // sampling is at 2*coord plus a seeded shift. The Calculate* passes share this, so
+            // normalisation stays consistent.
             float offsetX = rnd.Next(-100000, 100000) + coord.x;
             float offsetY = rnd.Next(-100000, 100000) + coord.y;
             offsets[i] = new Vector2(offsetX, offsetY);
